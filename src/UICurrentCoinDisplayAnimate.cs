@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Counts the label up towards the saved coin balance, ten coins per step while more than ten
+/// short, then one at a time.
+/// </summary>
+public class UICurrentCoinDisplayAnimate : MonoBehaviour
+{
+	public Text coinLabel;
+
+	public RectTransform coinRect;
+
+	public int currentCoins;
+
+	public bool animate;
+
+	private float nextTimeSkip;
+
+	public void Setup(int val)
+	{
+		currentCoins = val;
+		animate = true;
+	}
+
+	private void Update()
+	{
+		if (!(GM.inst.currentSaveData == null) && !(coinLabel.text == null) && animate)
+		{
+			if (nextTimeSkip > Time.unscaledTime)
+			{
+				return;
+			}
+			if (currentCoins < GM.inst.currentSaveData.coins)
+			{
+				if (currentCoins < GM.inst.currentSaveData.coins - 10)
+				{
+					currentCoins += 10;
+				}
+				else
+				{
+					currentCoins++;
+				}
+				coinLabel.text = currentCoins.ToString();
+				// One step per quarter second in unscaled time, so the count also runs while the
+				// game is paused.
+				nextTimeSkip = Time.unscaledTime + 0.25f;
+			}
+			if (coinRect != null)
+			{
+				float preferredWidth = coinLabel.preferredWidth;
+				float x = 0f - preferredWidth * 1f;
+				coinRect.anchoredPosition = new Vector2(x, 0f);
+			}
+			// Stops only on an exact match; a balance below currentCoins never reaches it and
+			// keeps this running.
+			if (currentCoins == GM.inst.currentSaveData.coins)
+			{
+				animate = false;
+			}
+		}
+	}
+
+	private void Reset()
+	{
+		if (coinLabel == null)
+		{
+			coinLabel = GetComponent<Text>();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class UINewCard : MonoBehaviour
+{
+	public RectTransform starBurst;
+
+	public RectTransform starBurst2;
+
+	private float spinSpeed = 25f;
+
+	private void Update()
+	{
+		// Scale pulses between 0.775 and 1.125 with a two second period.
+		float num = 0.6f + (Mathf.PingPong(Time.time, 1f) + 0.5f) * 0.35f;
+		starBurst.localScale = new Vector3(num, num, num);
+		starBurst2.Rotate(Vector3.forward * Time.deltaTime * spinSpeed);
+	}
+}

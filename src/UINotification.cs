@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UINotification : MonoBehaviour
+{
+	public GameObject root;
+
+	public Text number;
+
+	public void SetNumber(int num)
+	{
+		// Hidden at zero or below, though the text is still updated.
+		root.SetActive(num > 0);
+		number.text = num.ToString();
+	}
+}
