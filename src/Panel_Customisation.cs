@@ -99,11 +99,11 @@ public class Panel_Customisation : UIContainer
     };
 
     [Header("General")]
-    public int[] cachedIndex = new int[2];
-    public int[] selectedIndex = new int[2];
+    public int[] cachedIndex = new int[3];
+    public int[] selectedIndex = new int[3];
 
-    public float[] moveAcceleration = new float[2];
-    public float[] moveMomentum = new float[2];
+    public float[] moveAcceleration = new float[3];
+    public float[] moveMomentum = new float[3];
     /// <summary>
     /// Leftmost allowed root x for each carousel, -(count - 1) * spacing. For example, 6 theme
     /// previews with spacing 5 give -25, so the root slides between -25 and 0.
@@ -1307,7 +1307,7 @@ public class Panel_Customisation : UIContainer
 
         SetSelectedSkin(spawnedPlayerPreviews[index].skinType);
 
-        themePreviewRoot.localPosition = new Vector3(-(index * themeSpacing), themePreviewRoot.localPosition.y, themePreviewRoot.localPosition.z);
+        playerPreviewRoot.localPosition = new Vector3(-(index * playerSpacing), playerPreviewRoot.localPosition.y, playerPreviewRoot.localPosition.z);
     }
 
     public void CycleDirectionTheme(int direction)

@@ -361,7 +361,7 @@ public sealed class Panel_GiftPackAward : UIContainer
 		// Only packs with more than one card count as an opened card pack event.
 		if (openingPack.cards.Count > 1)
 		{
-			GM.inst.currentSaveData.miscellaneousEvents.Add(MM.DailyEventType.GiftCardPackOpened);
+			GM.inst.currentSaveData.miscellaneousEvents.Add((int)MiscellaneousEvent.CardPacksOpened, 1);
 		}
 		GM.inst.SaveGame(true, true);
 

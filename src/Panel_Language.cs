@@ -66,10 +66,10 @@ public class Panel_Language : UIContainer
     /// </summary>
     public void SetLanguageInt(int code)
     {
-        SetLanguage((LanguageCode)code);
+        SetLanguage((SprocketLanguageCode)code);
     }
 
-    public void SetLanguage(LanguageCode code)
+    public void SetLanguage(SprocketLanguageCode code)
     {
         LocM.inst.SwitchLanguage(code);
         SetButton();

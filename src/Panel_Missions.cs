@@ -46,7 +46,7 @@ public class Panel_Missions : UIContainer
 		_root.SetActive(true);
 		Show(true);
 
-		if (reason == ContainerFocusReason.FocusMovedInFrontOfStack)
+		if (reason == ContainerFocusReason.FocusMovedUpStack)
 		{
 			Panel_PreGame.inst.Show(false, false, 0.3f);
 			UICardSlotManager.inst.Move(true, true);

@@ -109,7 +109,7 @@ public class Panel_MissionsDaily : UIContainer
 		MM.inst.GetDailyMissionDetails().MissionState = DailyMissionState.FinishedAndCollectedReward;
 
 		GM.inst.currentSaveData.createdTokens++;
-		GM.inst.currentSaveData.miscellaneousEvents.Add(MM.DailyEventType.CollectDailyMissionReward);
+		GM.inst.currentSaveData.miscellaneousEvents.Add((int)MiscellaneousEvent.DailiesCompleted, 1);
 		GM.inst.currentSaveData.currentDailyStreak += 1;
 		Debug.Log("Daily streak is now: " + GM.inst.currentSaveData.currentDailyStreak);
 		if (GM.inst.currentSaveData.currentDailyStreak > GM.inst.currentSaveData.bestDailyStreak)
@@ -118,7 +118,7 @@ public class Panel_MissionsDaily : UIContainer
 			GM.inst.currentSaveData.bestDailyStreak = GM.inst.currentSaveData.currentDailyStreak;
 			GM.inst.ReportLeaderboardScore(GM.LeaderboardType.BestDailyStreak, GM.inst.currentSaveData.bestDailyStreak);
 		}
-		GM.inst.ReportLeaderboardScore(GM.LeaderboardType.TotalDailyMissions, GM.inst.currentSaveData.miscellaneousEvents.GetCount(MM.DailyEventType.CollectDailyMissionReward));
+		GM.inst.ReportLeaderboardScore(GM.LeaderboardType.TotalDailyMissions, GM.inst.currentSaveData.miscellaneousEvents.GetCount((int)MiscellaneousEvent.DailiesCompleted));
 		Populate();
 
 		ticketIconRect.localScale = new Vector3(1.5f, 1.5f, 1.5f);

@@ -214,7 +214,7 @@ public class Panel_PreGame : UIContainer
 		if(!selected) return;
 		// Starting by input needs the tap prompt fully opaque, so a prompt that is still fading in
 		// cannot start a run.
-		if(LM.inst.currentState == GameState.PreGame && tapCanvasGroup.alpha == 1 && SprocketInputModule.inst.interfaceBinding.MoveDown.WasReleased)
+		if(LM.inst.currentState == LevelState.PreGame && tapCanvasGroup.alpha == 1 && SprocketInputModule.inst.interfaceBinding.MoveDown.WasReleased)
 		{
 			OnClickedStartGame();
 		}

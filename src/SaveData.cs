@@ -215,6 +215,7 @@ public class SaveData
     #region settings
     public int particleIntensity = 1;
     public bool screenShake = true;
+    public bool enableAnimatedBackground = true;
     public bool showFrameRate = false;
     public int currentFilter = 1;
     public bool opt_muteAudio = false;
@@ -394,9 +395,8 @@ public class SaveData
     {
         nextGiftTime = GM.inst.GetNowTime();
         originTime = GM.inst.GetNowTime();
-        ownedPSkins.Add((int)PlayerSkin.Standard);
-        ownedPSkins.Add((int)PlayerSkin.HasBeard);
-        ownedPTrails.Add((int)TrailType.Standard);
+        ownedPSkins.Add((int)PlayerSkin.Default);
+        ownedPTrails.Add((int)TrailType.None);
     }
 
     /// <summary>
@@ -876,7 +876,7 @@ public class SaveData
             MM.inst.ProcessDailyProgress(depth, cash, time, reason, badGuy, tile, _tilesDrilled, _tilesExploded, _enemiesKilled, _miscellaneousEvents);
         }
 
-        miscellaneousEvents.Add((int)MiscEvent.PickupCash, cash);
+        miscellaneousEvents.Add((int)MiscellaneousEvent.GemsEarned, cash);
 
         depthStat.LogStat((int)depth);
         cashStat.LogStat(cash);
@@ -1354,7 +1354,7 @@ public class SaveData
 
     public void AwardSubTokens(int count)
     {
-        miscellaneousEvents.Add((int)MiscEvent.CollectUberTokens, count);
+        miscellaneousEvents.Add((int)MiscellaneousEvent.TokensCollectedInGame, count);
         createdTokens += count;
     }
 

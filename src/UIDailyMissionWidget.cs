@@ -115,7 +115,7 @@ public class UIDailyMissionWidget : MonoBehaviour
 			{
 				// Rebuilds the whole panel on a state change while it is selected, without jumping
 				// to a notification.
-				Panel_MissionsDaily.inst.Populate(autoSelectNotification: false);
+				Panel_MissionsDaily.inst.Populate(updateMissionWidget: false);
 			}
 		}
 		if (missionDescription != null)
