@@ -1304,6 +1304,7 @@ public class Panel_Customisation : UIContainer
     {
         int index = spawnedPlayerPreviews.IndexOf(selectedPlayerPreview);
         index = Mathf.Clamp(index + direction, 0, spawnedPlayerPreviews.Count - 1);
+        selectedIndex[1] = index;
 
         SetSelectedSkin(spawnedPlayerPreviews[index].skinType);
 
@@ -1314,6 +1315,7 @@ public class Panel_Customisation : UIContainer
     {
         int index = spawnedThemePreviews.IndexOf(selectedThemePreview);
         index = Mathf.Clamp(index + direction, 0, spawnedThemePreviews.Count - 1);
+        selectedIndex[0] = index;
 
         SetSelectedTheme(spawnedThemePreviews[index].themeType);
 
@@ -1389,6 +1391,9 @@ public class Panel_Customisation : UIContainer
         yield return null;
 
         InitialPopulate();
+
+        SetSelectedSkin(spawnedPlayerPreviews[0].skinType);
+        SetSelectedTrail(spawnedTrailPreviews[0].trailType);
     }
 
     /// <summary>

@@ -1164,12 +1164,11 @@ public class SaveData
     }
 
     /// <summary>
-    /// The amount is added, so callers pass a negative number. The result is clamped at 0 and never
-    /// goes below it.
+    /// The amount is taken away. The result is clamped at 0 and never goes below it.
     /// </summary>
     public void DeductCoins(int amount)
     {
-        coins = Mathf.Clamp(coins + amount, 0, MAX_COINS);
+        coins = Mathf.Clamp(coins - amount, 0, MAX_COINS);
         if (LM.inst != null)
         {
             LM.inst.NotifyCoinsModified();

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Digger_BadGuy : MonoBehaviour
+{
+	public BadGuyType badGuyType;
+}

@@ -1,0 +1,59 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The level's state and the start of a run. The digging itself is not in these scripts.
+/// </summary>
+public class LM : MonoBehaviour
+{
+	public static LM inst = null;
+
+	public LevelState currentState = LevelState.PreGame;
+	public GifRecorder recorder = new GifRecorder();
+
+	void Awake()
+	{
+		inst = this;
+	}
+
+	public IEnumerator PreGameProcess()
+	{
+		Panel_PreGame.inst.Show_Logo(LogoState.Hide);
+		// Show_Logo turns the dumb cam on; OnClickedStartGame turned it off for the run.
+		CM.inst.SetDumbCam(false);
+
+		GM.inst.currentSaveData.NumRuns++;
+		GM.inst.currentSaveData.IncreasePlays();
+
+		currentState = LevelState.Playing;
+
+		GM.inst.SaveGame(true, false);
+		yield break;
+	}
+
+	/// <summary>
+	/// Coin counters count up to the new balance; one showing more than the balance drops to it.
+	/// </summary>
+	public void NotifyCoinsModified()
+	{
+		int coins = GM.inst.currentSaveData.coins;
+		foreach (UICurrentCoinDisplayAnimate display in FindObjectsOfType<UICurrentCoinDisplayAnimate>())
+		{
+			if (display.currentCoins > coins)
+			{
+				display.currentCoins = coins;
+				display.coinLabel.text = coins.ToString();
+			}
+			display.animate = true;
+		}
+	}
+
+	public void ReAssignTileThemes()
+	{
+		TileTheme theme = TM.inst.GetTheme((ThemeTypes)TM.inst.currentIndex);
+		foreach (Tile tile in FindObjectsOfType<Tile>())
+		{
+			tile.theme = theme;
+		}
+	}
+}

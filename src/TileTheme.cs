@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// One tile theme as listed in Resources/Themes.json. A theme is available once the player's level
+/// reaches levelUnlock; shipVertsion 1.5 marks it as new.
+/// </summary>
+[System.Serializable]
+public class TileTheme
+{
+	public ThemeTypes themType;
+	public string themeName;
+	public int levelUnlock;
+	public float shipVertsion;
+	public Color backgroundColor;
+}
