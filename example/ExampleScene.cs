@@ -45,6 +45,20 @@ public static class ExampleScene
 		{ "UISpriteRandomAnimator.sprites", 3 },
 	};
 
+	/// <summary>
+	/// Widgets that no panel's field holds, placed where their panel shows them.
+	/// </summary>
+	static readonly (Type, string)[] widgets =
+	{
+		(typeof(UICanvasScaler), "Canvas"),
+		(typeof(UICurrentCoinDisplayAnimate), "Canvas"),
+		(typeof(UIGifPreview), "Canvas"),
+		(typeof(UIDigbyRandomAnimator), "Panel_PreGame/_root/mainCanvasGroup/digbyCanvas"),
+		(typeof(UIFancyFlash), "Panel_PreGame/_root/mainCanvasGroup/buttonGift"),
+		(typeof(UIPlatformIcon), "Panel_PreGame/_root/mainCanvasGroup/buttonShop"),
+		(typeof(UINewCard), "Panel_GiftPackAward/_root/_canvas/giftCards0/root/mainCanvas/newRoot"),
+	};
+
 	static readonly Dictionary<Type, Component> singletons = new Dictionary<Type, Component>();
 
 	public static void Build()
@@ -70,6 +84,13 @@ public static class ExampleScene
 		{
 			Fill(c, 0);
 		}
+		foreach ((Type type, string path) in widgets)
+		{
+			GameObject go = new GameObject(type.Name, typeof(RectTransform));
+			go.transform.SetParent(path == "Canvas" ? canvas.transform : canvas.transform.Find(path), false);
+			Fill(go.AddComponent(type), 1);
+		}
+		canvas.GetComponentInChildren<UICurrentCoinDisplayAnimate>().animate = true;
 
 		EngineHost.EndScene();
 	}

@@ -99,6 +99,7 @@ public class Panel_Wheel : UIContainer
 			choices.Add(WheelRewards.Trail);
 		}
 		WheelRewards reward = choices[Random.Range(0, choices.Count)];
+		Debug.Log("Wheel reward: " + reward);
 
 		if (reward == WheelRewards.Character)
 		{

@@ -1,7 +1,9 @@
 // Stand-in for the GoKit tween library: the builder that lists what a tween moves, its ease and delay.
+// Serializable, so a scene can hold one in a behaviour's field (LogoContainer's configs).
 using System.Collections.Generic;
 using UnityEngine;
 
+[System.Serializable]
 public class GoTweenConfig
 {
 	internal readonly List<AbstractTweenProperty> tweenProperties = new List<AbstractTweenProperty>();
