@@ -254,6 +254,18 @@ public static class ExampleScene
 			wheel.wheelPointer.localPosition = new Vector3(0, 1.2f, 0);
 			wheel.prizeDropperEndPoint.localPosition = new Vector3(0, -2f, 0);
 		}
+		if (c is Panel_Customisation customisation)
+		{
+			customisation.lockedThemeLevel.transform.SetParent(customisation.lockedTheme.transform, false);
+		}
+		if (c is Panel_CardSets sets)
+		{
+			sets.canvasRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 1920);
+		}
+		if (c is Panel_GiftPackAward gift)
+		{
+			gift.coinsCanvas.alpha = 0;
+		}
 		if (c is Panel_Language language)
 		{
 			string[] codes = Enum.GetNames(typeof(SprocketLanguageCode));

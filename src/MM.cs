@@ -46,7 +46,7 @@ public class MM : MonoBehaviour
 		{
 			if (missions[i].requiredLevel <= GM.inst.currentSaveData.level)
 			{
-				missions[i].Data.progress += GetRunFigure(missions[i].type, depth, cash, tilesDrilled, tilesExploded, enemiesKilled, miscellaneousEvents);
+				missions[i].Data.progress += GetRunFigure(missions[i].type, depth, cash, tilesDrilled, enemiesKilled, miscellaneousEvents);
 			}
 		}
 	}
@@ -65,7 +65,7 @@ public class MM : MonoBehaviour
 		}
 	}
 
-	int GetRunFigure(MissionType type, float depth, int cash, StatContainer drilled, StatContainer exploded, StatContainer killed, StatContainer misc)
+	int GetRunFigure(MissionType type, float depth, int cash, StatContainer drilled, StatContainer killed, StatContainer misc)
 	{
 		switch (type)
 		{
@@ -83,14 +83,8 @@ public class MM : MonoBehaviour
 				return Sum(drilled, new[] { TileType.JewelRed, TileType.JewelGreen, TileType.JewelYellow, TileType.JewelBlue, TileType.JewelPink });
 			case MissionType.CauseCaveIns:
 				return misc.GetCount((int)MiscellaneousEvent.CaveIn);
-			case MissionType.ProvokePink:
-				return misc.GetCount((int)MiscellaneousEvent.ProvokedPink);
 			case MissionType.KillEnemies:
 				return Sum(killed, Enum.GetValues(typeof(BadGuyType)));
-			case MissionType.DestroyLava:
-				return drilled.GetCount((int)TileType.DestructibleKill) + exploded.GetCount((int)TileType.DestructibleKill);
-			case MissionType.ChainReactions:
-				return misc.GetCount((int)MiscellaneousEvent.ChainExplosions);
 		}
 		return 0;
 	}

@@ -426,7 +426,7 @@ public class Panel_Customisation : UIContainer
                 {
                     spawnedPlayerPreviews.Add(p);
 
-                    p._root.localPosition += Vector3.right * (i * playerSpacing);
+                    p._root.localPosition += Vector3.right * ((spawnedPlayerPreviews.Count - 1) * playerSpacing);
 
                     p._root.localScale = p.unselectedScale = targetScale;
                     p.selectedScale = selectedTargetScale;
@@ -467,7 +467,7 @@ public class Panel_Customisation : UIContainer
                 {
                     spawnedTrailPreviews.Add(p);
 
-                    p.root.localPosition += Vector3.right * (i * trailSpacing);
+                    p.root.localPosition += Vector3.right * ((spawnedTrailPreviews.Count - 1) * trailSpacing);
 
                     p.root.localScale = p.unselectedScale = targetScale;
                     p.selectedScale = selectedTargetScale;
@@ -1365,6 +1365,8 @@ public class Panel_Customisation : UIContainer
 
         selectedPlayerPreview = null;
         selectedTrailPreview = null;
+        selectedPlayer = null;
+        selectedTrail = null;
 
         newPosX[1] = 0f;
         cachedIndex[1] = selectedIndex[1] = 0;
