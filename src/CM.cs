@@ -1,15 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The scene camera. The dumb cam is the simple camera mode used while the menu's logo covers the
-/// scene.
+/// The scene camera. The dumb cam mode that SetDumbCam switches belongs to the camera work, which
+/// is not in these scripts.
 /// </summary>
 public class CM : MonoBehaviour
 {
 	public static CM inst = null;
 
 	public Camera theCamera;
-	public bool dumbCam;
 
 	void Awake()
 	{
@@ -18,6 +17,5 @@ public class CM : MonoBehaviour
 
 	public void SetDumbCam(bool state)
 	{
-		dumbCam = state;
 	}
 }

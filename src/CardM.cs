@@ -222,18 +222,12 @@ public class CardM : MonoBehaviour
 		return familyColors[(int)family];
 	}
 
-	/// <summary>
-	/// The family colour darkened.
-	/// </summary>
 	public Color GetFamilyFrameColor(CardFamily family)
 	{
 		Color c = GetFamilyColor(family);
 		return new Color(c.r * 0.6f, c.g * 0.6f, c.b * 0.6f, 1f);
 	}
 
-	/// <summary>
-	/// True when a loadout slot holds a card with no time left.
-	/// </summary>
 	public bool HasCardsToDiscard()
 	{
 		SaveData save = GM.inst.currentSaveData;

@@ -19,8 +19,6 @@ public class LM : MonoBehaviour
 	public IEnumerator PreGameProcess()
 	{
 		Panel_PreGame.inst.Show_Logo(LogoState.Hide);
-		// Show_Logo turns the dumb cam on; OnClickedStartGame turned it off for the run.
-		CM.inst.SetDumbCam(false);
 
 		GM.inst.currentSaveData.NumRuns++;
 		GM.inst.currentSaveData.IncreasePlays();

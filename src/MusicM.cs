@@ -1,13 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Music manager. There is no audio device, so state changes are logged.
+/// Music manager. There is no audio device, so state changes are only logged.
 /// </summary>
 public class MusicM : MonoBehaviour
 {
 	public static MusicM inst = null;
-
-	public MusicState currentState;
 
 	void Awake()
 	{
@@ -16,7 +14,6 @@ public class MusicM : MonoBehaviour
 
 	public void SwitchState(MusicState state)
 	{
-		currentState = state;
 		Debug.Log("Music " + state);
 	}
 }

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The card collection: every card, owned ones face up with their time left and the rest as a
-/// mystery back, with the loadout bar to put them in.
+/// The card collection: a view of every card, with the loadout bar to put them in.
 /// </summary>
 public class Panel_CardInventory : UIContainer
 {

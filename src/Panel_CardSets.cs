@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Lists every card set, top to bottom: locked ones short, bought ones with their cards, equip
-/// and restock buttons. Opened with FocusOnThis.
+/// Lists every card set, top to bottom, each in a UICardSet.
 /// </summary>
 public class Panel_CardSets : UIContainer
 {

@@ -102,9 +102,6 @@ public class Panel_Tutorial : UIContainer
 		arrowWheel.SetActive(state);
 	}
 
-	/// <summary>
-	/// The dig bot picture's opacity; 0 hides it.
-	/// </summary>
 	public void SetDigbot(float alpha)
 	{
 		digbotCanvas.alpha = alpha;

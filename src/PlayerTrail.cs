@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// One trail as listed in Resources/Trails.json. TM builds its preview prefab from this entry.
 /// </summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Sound manager. There is no audio device, so sounds are logged.
+/// Sound manager. There is no audio device, so sounds and logo spin changes are only logged.
 /// </summary>
 public class SM : MonoBehaviour
 {
@@ -17,8 +17,6 @@ public class SM : MonoBehaviour
 
 	public List<LanguageLogo> languageLogos = new List<LanguageLogo>();
 
-	public int mainLogoSpinLevel;
-
 	void Awake()
 	{
 		inst = this;
@@ -31,7 +29,6 @@ public class SM : MonoBehaviour
 
 	public void UpdateMainLogoSpin(int level, bool animated)
 	{
-		mainLogoSpinLevel = level;
 		Debug.Log("Logo spin " + level);
 	}
 }

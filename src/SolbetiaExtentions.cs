@@ -39,9 +39,6 @@ public static class SolbetiaExtentions
 		canvas.blocksRaycasts = state;
 	}
 
-	/// <summary>
-	/// SetCanvas at once on the group and on every canvas group beneath it.
-	/// </summary>
 	public static void SetCanvasAll(CanvasGroup canvas, bool state)
 	{
 		foreach (CanvasGroup group in canvas.GetComponentsInChildren<CanvasGroup>(true))

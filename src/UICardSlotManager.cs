@@ -97,9 +97,6 @@ public class UICardSlotManager : MonoBehaviour
 		Move(!state, true);
 	}
 
-	/// <summary>
-	/// Slides the bar off the bottom of the screen, or back on.
-	/// </summary>
 	public void Move(bool offScreen, bool animate)
 	{
 		Go.killAllTweensWithTarget(barRect);
