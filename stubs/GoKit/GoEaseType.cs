@@ -4,20 +4,10 @@ using System;
 public enum GoEaseType
 {
 	Linear,
-	SineIn,
-	SineOut,
-	SineInOut,
 	QuadIn,
 	QuadOut,
-	QuadInOut,
-	CubicIn,
-	CubicOut,
-	CubicInOut,
-	BackIn,
 	BackOut,
-	BounceIn,
 	BounceOut,
-	ElasticIn,
 	ElasticOut
 }
 
@@ -31,54 +21,17 @@ internal static class GoEase
 	{
 		switch (type)
 		{
-			case GoEaseType.SineIn:
-				return 1f - (float)Math.Cos(t * Math.PI / 2);
-			case GoEaseType.SineOut:
-				return (float)Math.Sin(t * Math.PI / 2);
-			case GoEaseType.SineInOut:
-				return (float)(1 - Math.Cos(t * Math.PI)) / 2f;
 			case GoEaseType.QuadIn:
 				return t * t;
 			case GoEaseType.QuadOut:
 				return t * (2f - t);
-			case GoEaseType.QuadInOut:
-				return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-			case GoEaseType.CubicIn:
-				return t * t * t;
-			case GoEaseType.CubicOut:
-			{
-				float u = t - 1f;
-				return u * u * u + 1f;
-			}
-			case GoEaseType.CubicInOut:
-			{
-				if (t < 0.5f)
-				{
-					return 4f * t * t * t;
-				}
-				float u = 2f * t - 2f;
-				return u * u * u / 2f + 1f;
-			}
-			case GoEaseType.BackIn:
-				return t * t * ((BackOvershoot + 1f) * t - BackOvershoot);
 			case GoEaseType.BackOut:
 			{
 				float u = t - 1f;
 				return u * u * ((BackOvershoot + 1f) * u + BackOvershoot) + 1f;
 			}
-			case GoEaseType.BounceIn:
-				return 1f - BounceOut(1f - t);
 			case GoEaseType.BounceOut:
 				return BounceOut(t);
-			case GoEaseType.ElasticIn:
-			{
-				if (t <= 0f || t >= 1f)
-				{
-					return t <= 0f ? 0f : 1f;
-				}
-				float u = t - 1f;
-				return -(float)(Math.Pow(2, 10 * u) * Math.Sin((u - ElasticPeriod / 4f) * 2 * Math.PI / ElasticPeriod));
-			}
 			case GoEaseType.ElasticOut:
 			{
 				if (t <= 0f || t >= 1f)

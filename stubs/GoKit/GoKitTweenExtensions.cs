@@ -13,11 +13,6 @@ public static class GoKitTweenExtensions
 		return Go.to(self, duration, new GoTweenConfig().scale(endValue, isRelative));
 	}
 
-	public static GoTween positionTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false)
-	{
-		return Go.to(self, duration, new GoTweenConfig().position(endValue, isRelative));
-	}
-
 	public static GoTween localPositionTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false)
 	{
 		return Go.to(self, duration, new GoTweenConfig().localPosition(endValue, isRelative));

@@ -161,7 +161,6 @@ public class AnchoredPositionTweenProperty : AbstractTweenProperty
 	}
 }
 
-// A public field or property of the target, found by name.
 internal class NamedMember
 {
 	readonly PropertyInfo property;

@@ -24,10 +24,10 @@ namespace UnityEngine
 			m_OutTangent = outTangent;
 		}
 
-		public float time { get { return m_Time; } set { m_Time = value; } }
-		public float value { get { return m_Value; } set { m_Value = value; } }
-		public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
-		public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
+		public float time { get { return m_Time; } }
+		public float value { get { return m_Value; } }
+		public float inTangent { get { return m_InTangent; } }
+		public float outTangent { get { return m_OutTangent; } }
 	}
 
 	[Serializable]
@@ -48,11 +48,6 @@ namespace UnityEngine
 				m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
 				Array.Sort(m_Keys, (p, q) => p.time.CompareTo(q.time));
 			}
-		}
-
-		public int length
-		{
-			get { return m_Keys.Length; }
 		}
 
 		public float Evaluate(float time)

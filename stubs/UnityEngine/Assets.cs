@@ -1,17 +1,11 @@
 // Stand-in for the Unity engine: assets and scene components without rendering (TextAsset, Sprite,
-// Texture, Texture2D, RuntimeAnimatorController, Animator, Camera, Light).
-using System.Collections.Generic;
-
+// Texture, Texture2D, RuntimeAnimatorController, Animator, Camera).
 namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
 		[SerializeField]
 		string m_Text;
-
-		public TextAsset() : this("")
-		{
-		}
 
 		public TextAsset(string text)
 		{
@@ -21,11 +15,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return m_Text; }
-		}
-
-		public override string ToString()
-		{
-			return m_Text;
 		}
 	}
 
@@ -51,16 +40,6 @@ namespace UnityEngine
 			m_Width = width;
 			m_Height = height;
 		}
-
-		public int width
-		{
-			get { return m_Width; }
-		}
-
-		public int height
-		{
-			get { return m_Height; }
-		}
 	}
 
 	public sealed class Texture2D : Texture
@@ -78,13 +57,12 @@ namespace UnityEngine
 	{
 	}
 
-	/// Nothing is animated: the Animator keeps the state it was told to play and its parameters.
+	/// Nothing is animated: the Animator keeps the state it was told to play.
 	public class Animator : Behaviour
 	{
 		[SerializeField]
 		RuntimeAnimatorController m_Controller;
 		internal int m_StateHash;
-		internal readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
 
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
@@ -110,29 +88,9 @@ namespace UnityEngine
 			m_StateHash = stateNameHash;
 		}
 
-		public void Play(string stateName)
-		{
-			Play(StringToHash(stateName));
-		}
-
 		public void CrossFade(int stateHashName, float normalizedTransitionDuration)
 		{
 			m_StateHash = stateHashName;
-		}
-
-		public void SetBool(string name, bool value)
-		{
-			m_Parameters[name] = value;
-		}
-
-		public void SetFloat(string name, float value)
-		{
-			m_Parameters[name] = value;
-		}
-
-		public void SetTrigger(string name)
-		{
-			m_Parameters[name] = true;
 		}
 	}
 
@@ -146,9 +104,5 @@ namespace UnityEngine
 			get { return m_BackgroundColor; }
 			set { m_BackgroundColor = value; }
 		}
-	}
-
-	public class Light : Behaviour
-	{
 	}
 }

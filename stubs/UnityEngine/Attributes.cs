@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: the script attributes (inspector hints, SerializeField,
-// RequireComponent).
+// Stand-in for the Unity engine: the script attributes (inspector hints, SerializeField).
 using System;
 
 namespace UnityEngine
@@ -17,73 +16,16 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-
 		public HeaderAttribute(string header)
 		{
-			this.header = header;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TooltipAttribute : Attribute
-	{
-		public readonly string tooltip;
-
-		public TooltipAttribute(string tooltip)
-		{
-			this.tooltip = tooltip;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute
-	{
-		public readonly float min;
-		public readonly float max;
-
-		public RangeAttribute(float min, float max)
-		{
-			this.min = min;
-			this.max = max;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class SpaceAttribute : Attribute
-	{
-		public readonly float height;
-
-		public SpaceAttribute() : this(8f)
-		{
-		}
-
-		public SpaceAttribute(float height)
-		{
-			this.height = height;
 		}
 	}
 
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute
 	{
-		public readonly string menuItem;
-
 		public ContextMenu(string itemName)
 		{
-			menuItem = itemName;
-		}
-	}
-
-	/// AddComponent adds the required component first when the object lacks it.
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public Type m_Type0;
-
-		public RequireComponent(Type requiredComponent)
-		{
-			m_Type0 = requiredComponent;
 		}
 	}
 }

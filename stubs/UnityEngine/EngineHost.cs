@@ -125,10 +125,6 @@ namespace UnityEngine
 		public static void SetMouse(bool down, Vector2 position)
 		{
 			Input.m_MousePosition = position;
-			if (down && !Input.m_MouseHeld)
-			{
-				Input.m_MouseDown = true;
-			}
 			if (!down && Input.m_MouseHeld)
 			{
 				Input.m_MouseUp = true;
@@ -138,10 +134,7 @@ namespace UnityEngine
 
 		public static void PressKey(KeyCode key)
 		{
-			if (Input.m_Keys.Add(key))
-			{
-				Input.m_KeysDown.Add(key);
-			}
+			Input.m_Keys.Add(key);
 		}
 
 		public static void ReleaseKey(KeyCode key)

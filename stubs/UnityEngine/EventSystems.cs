@@ -1,11 +1,7 @@
-// Stand-in for the Unity engine: UnityEngine.EventSystems (UIBehaviour, EventSystem, pointer handler
-// interfaces and event data). Nothing is rendered, so the pointer is never over a UI object.
+// Stand-in for the Unity engine: UnityEngine.EventSystems (EventSystem, pointer handler interfaces and
+// event data). Nothing is rendered, so the pointer is never over a UI object.
 namespace UnityEngine.EventSystems
 {
-	public abstract class UIBehaviour : MonoBehaviour
-	{
-	}
-
 	public interface IEventSystemHandler
 	{
 	}
@@ -15,43 +11,16 @@ namespace UnityEngine.EventSystems
 		void OnPointerDown(PointerEventData eventData);
 	}
 
-	public interface IPointerUpHandler : IEventSystemHandler
+	public class PointerEventData
 	{
-		void OnPointerUp(PointerEventData eventData);
-	}
-
-	public interface IPointerClickHandler : IEventSystemHandler
-	{
-		void OnPointerClick(PointerEventData eventData);
-	}
-
-	public class BaseEventData
-	{
-		public BaseEventData(EventSystem eventSystem)
-		{
-		}
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public Vector2 position { get; set; }
-
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-		{
-		}
 	}
 
 	/// current is the enabled EventSystem in the scene (set in its OnEnable, like Unity).
-	public class EventSystem : UIBehaviour
+	public class EventSystem : MonoBehaviour
 	{
-		public static EventSystem current { get; set; }
+		public static EventSystem current { get; private set; }
 
 		public bool IsPointerOverGameObject()
-		{
-			return false;
-		}
-
-		public bool IsPointerOverGameObject(int pointerId)
 		{
 			return false;
 		}

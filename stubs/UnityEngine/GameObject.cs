@@ -10,10 +10,6 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		Transform m_Transform;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -114,18 +110,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in m_Components)
-			{
-				if (type.IsInstanceOfType(c))
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
 			foreach (GameObject go in EngineHost.Subtree(m_Transform))
@@ -182,13 +166,6 @@ namespace UnityEngine
 			if (componentType == typeof(RectTransform))
 			{
 				return ToRectTransform();
-			}
-			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				if (GetComponent(r.m_Type0) is null)
-				{
-					AddComponent(r.m_Type0);
-				}
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
@@ -250,24 +227,9 @@ namespace UnityEngine
 			return m_GameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return m_GameObject.GetComponent(type);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			return m_GameObject.GetComponentInChildren<T>(includeInactive);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return m_GameObject.GetComponentsInChildren(type, includeInactive);
 		}
 	}
 

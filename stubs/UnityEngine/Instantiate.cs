@@ -10,20 +10,6 @@ namespace UnityEngine
 {
 	public partial class Object
 	{
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			Transform source = TransformOf(original);
-			if (source is null)
-			{
-				return (T)CloneAsset(original);
-			}
-			Object clone = CloneHierarchy(original, out GameObject root);
-			root.transform.position = source.position;
-			root.transform.rotation = source.rotation;
-			EngineHost.RefreshTree(root.transform);
-			return (T)clone;
-		}
-
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
 			return Instantiate(original, parent, false);

@@ -18,17 +18,6 @@ namespace UnityEngine
 			return StartCoroutine(routine, null);
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = MagicMethods.Find(GetType(), methodName);
-			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			return StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
-		}
-
 		Coroutine StartCoroutine(IEnumerator routine, string methodName)
 		{
 			if (routine == null)
@@ -58,25 +47,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in m_Coroutines.ToArray())
-			{
-				if (ReferenceEquals(c.m_Routine, routine))
-				{
-					c.Stop();
-				}
-			}
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (!(routine is null) && ReferenceEquals(routine.m_Owner, this))
-			{
-				routine.Stop();
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in m_Coroutines.ToArray())
@@ -86,11 +56,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float m_Seconds;
 
@@ -100,20 +66,9 @@ namespace UnityEngine
 		}
 	}
 
-	public class WaitForSecondsRealtime
-	{
-		public float waitTime { get; set; }
-
-		public WaitForSecondsRealtime(float time)
-		{
-			waitTime = time;
-		}
-	}
-
 	/// A running coroutine. Steps run its enumerator to the next yield; what it yields decides when the
-	/// player loop resumes it (next frame, after some scaled or unscaled time, or when another
-	/// coroutine finishes).
-	public sealed class Coroutine : YieldInstruction
+	/// player loop resumes it (next frame, after some scaled time, or when another coroutine finishes).
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour m_Owner;
 		internal readonly IEnumerator m_Routine;
@@ -121,7 +76,6 @@ namespace UnityEngine
 		internal bool m_Done;
 		internal int m_ReadyFrame;
 		internal double m_ResumeAt;
-		internal bool m_Realtime;
 		internal Coroutine m_WaitingFor;
 		readonly List<Coroutine> m_Waiters = new List<Coroutine>();
 
@@ -140,8 +94,7 @@ namespace UnityEngine
 				{
 					return false;
 				}
-				double now = m_Realtime ? EngineHost.unscaledTime : EngineHost.scaledTime;
-				return now + 1e-6 >= m_ResumeAt;
+				return EngineHost.scaledTime + 1e-6 >= m_ResumeAt;
 			}
 		}
 
@@ -170,16 +123,10 @@ namespace UnityEngine
 					return;
 				}
 				m_ReadyFrame = EngineHost.frameCount + 1;
-				m_Realtime = false;
 				m_ResumeAt = 0;
 				if (current is WaitForSeconds wait)
 				{
 					m_ResumeAt = EngineHost.scaledTime + wait.m_Seconds;
-				}
-				else if (current is WaitForSecondsRealtime realtime)
-				{
-					m_Realtime = true;
-					m_ResumeAt = EngineHost.unscaledTime + realtime.waitTime;
 				}
 				else if (current is Coroutine || current is IEnumerator)
 				{

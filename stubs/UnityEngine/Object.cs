@@ -63,11 +63,6 @@ namespace UnityEngine
 			return !CompareBaseObjects(x, y);
 		}
 
-		public static implicit operator bool(Object exists)
-		{
-			return !CompareBaseObjects(exists, null);
-		}
-
 		static bool CompareBaseObjects(Object x, Object y)
 		{
 			bool xNull = x is null;
@@ -96,16 +91,6 @@ namespace UnityEngine
 			EngineHost.pendingDestroy.Add(obj);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			EngineHost.DestroyNow(obj);
-		}
-
-		public static void DontDestroyOnLoad(Object target)
-		{
-			// One scene only: nothing is unloaded, so there is nothing to keep.
-		}
-
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			return (T)FindObjectOfType(typeof(T));
@@ -125,11 +110,6 @@ namespace UnityEngine
 		{
 			List<Object> found = FindAll(type, false, true);
 			return found.Count > 0 ? found[0] : null;
-		}
-
-		public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
-		{
-			return FindAll(type, includeInactive, false).ToArray();
 		}
 
 		static List<Object> FindAll(Type type, bool includeInactive, bool firstOnly)

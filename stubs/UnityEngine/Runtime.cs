@@ -68,18 +68,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
-	}
-
 	public static class Application
 	{
 		/// GAME_SAVE_DIR when set, else "save" under the current directory; created on first use.
@@ -102,16 +90,6 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		public static RuntimePlatform platform
-		{
-			get { return RuntimePlatform.LinuxPlayer; }
-		}
-
-		public static string version
-		{
-			get { return "1.0"; }
-		}
-
 		public static void OpenURL(string url)
 		{
 			Debug.Log("OpenURL: " + url);
@@ -123,16 +101,6 @@ namespace UnityEngine
 		public static void Log(object message)
 		{
 			Write(Format(message));
-		}
-
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Log(string.Format(format, args));
 		}
 
 		public static void LogWarning(object message)
@@ -148,11 +116,6 @@ namespace UnityEngine
 		public static void LogError(object message)
 		{
 			Write("Error: " + Format(message));
-		}
-
-		public static void LogError(object message, Object context)
-		{
-			LogError(message);
 		}
 
 		static string Format(object message)
@@ -239,26 +202,6 @@ namespace UnityEngine
 			}
 			matches.Sort(StringComparer.Ordinal);
 			return (T)(Object)ReadText(matches[0]);
-		}
-
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			List<T> found = new List<T>();
-			string dir = Path.Combine(Root, path);
-			if (typeof(T) != typeof(TextAsset) && typeof(T) != typeof(Object) || !Directory.Exists(dir))
-			{
-				return found.ToArray();
-			}
-			string[] files = Directory.GetFiles(dir, "*", SearchOption.AllDirectories);
-			Array.Sort(files, StringComparer.Ordinal);
-			foreach (string f in files)
-			{
-				if (Path.GetExtension(f) != ".meta")
-				{
-					found.Add((T)(Object)ReadText(f));
-				}
-			}
-			return found.ToArray();
 		}
 
 		static TextAsset ReadText(string file)

@@ -5,11 +5,6 @@ namespace UnityEngine.SceneManagement
 {
 	public struct Scene
 	{
-		public string name
-		{
-			get { return "Main"; }
-		}
-
 		/// Root objects in creation order (an object unparented later goes last, like Unity).
 		public GameObject[] GetRootGameObjects()
 		{

@@ -1,18 +1,16 @@
 // Stand-in for the Unity engine: Transform (hierarchy, sibling order, local and world TRS) and
-// RectTransform (anchoredPosition, sizeDelta, pivot, rect).
+// RectTransform (anchoredPosition, sizeDelta, rect).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum Space
 	{
-		World = 0,
 		Self = 1,
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[SerializeField]
 		internal Vector3 m_LocalPosition;
@@ -30,20 +28,6 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return m_Parent; }
-			set { SetParent(value, true); }
-		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (!(t.m_Parent is null))
-				{
-					t = t.m_Parent;
-				}
-				return t;
-			}
 		}
 
 		public int childCount
@@ -54,11 +38,6 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			return m_Children[index];
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return m_Children.ToArray().GetEnumerator();
 		}
 
 		public Transform Find(string n)
@@ -123,11 +102,6 @@ namespace UnityEngine
 			return m_Parent is null ? EngineHost.roots : m_Parent.m_Children;
 		}
 
-		public int GetSiblingIndex()
-		{
-			return SiblingList().IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			List<Transform> siblings = SiblingList();
@@ -183,56 +157,19 @@ namespace UnityEngine
 			set { localRotation = m_Parent is null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		internal Vector3 lossyScale
 		{
 			get { return m_Parent is null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
 		}
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-		}
-
-		public Vector3 forward
-		{
-			get { return rotation * Vector3.forward; }
-		}
-
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-			{
-				localRotation = m_LocalRotation * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
+			localRotation = m_LocalRotation * Quaternion.Euler(eulers);
 		}
 
 		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
 		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self)
-			{
-				localRotation = m_LocalRotation * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
+			localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
 		}
 
 		public Vector3 TransformPoint(Vector3 point)
@@ -280,13 +217,6 @@ namespace UnityEngine
 		public Vector2 sizeDelta
 		{
 			get { return m_SizeDelta; }
-			set { m_SizeDelta = value; }
-		}
-
-		public Vector2 pivot
-		{
-			get { return m_Pivot; }
-			set { m_Pivot = value; }
 		}
 
 		public Rect rect

@@ -1,20 +1,13 @@
-// Stand-in for the Unity engine: the UI components (UnityEngine.UI and CanvasGroup/Canvas) as data
-// holders; nothing is drawn.
-using UnityEngine.EventSystems;
-
+// Stand-in for the Unity engine: the UI components (UnityEngine.UI and CanvasGroup) as data holders;
+// nothing is drawn.
 namespace UnityEngine
 {
 	public enum TextAnchor
 	{
 		UpperLeft = 0,
-		UpperCenter = 1,
-		UpperRight = 2,
 		MiddleLeft = 3,
 		MiddleCenter = 4,
 		MiddleRight = 5,
-		LowerLeft = 6,
-		LowerCenter = 7,
-		LowerRight = 8,
 	}
 
 	public sealed class CanvasGroup : Behaviour
@@ -44,15 +37,11 @@ namespace UnityEngine
 			set { m_BlocksRaycasts = value; }
 		}
 	}
-
-	public sealed class Canvas : Behaviour
-	{
-	}
 }
 
 namespace UnityEngine.UI
 {
-	public abstract class Graphic : UIBehaviour
+	public abstract class Graphic : MonoBehaviour
 	{
 		[SerializeField]
 		Color m_Color = Color.white;
@@ -66,18 +55,8 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public enum Type
-		{
-			Simple = 0,
-			Sliced = 1,
-			Tiled = 2,
-			Filled = 3,
-		}
-
 		[SerializeField]
 		Sprite m_Sprite;
-		[SerializeField]
-		Type m_Type = Type.Simple;
 		[SerializeField]
 		float m_FillAmount = 1f;
 
@@ -85,12 +64,6 @@ namespace UnityEngine.UI
 		{
 			get { return m_Sprite; }
 			set { m_Sprite = value; }
-		}
-
-		public Type type
-		{
-			get { return m_Type; }
-			set { m_Type = value; }
 		}
 
 		public float fillAmount
@@ -127,12 +100,6 @@ namespace UnityEngine.UI
 			set { m_Text = value ?? ""; }
 		}
 
-		public int fontSize
-		{
-			get { return m_FontSize; }
-			set { m_FontSize = value; }
-		}
-
 		public TextAnchor alignment
 		{
 			get { return m_Alignment; }
@@ -146,7 +113,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class CanvasScaler : UIBehaviour
+	public class CanvasScaler : MonoBehaviour
 	{
 		[SerializeField]
 		float m_MatchWidthOrHeight;
@@ -158,43 +125,19 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Selectable : UIBehaviour
+	public class Slider : MonoBehaviour
 	{
-	}
-
-	public class Button : Selectable
-	{
-	}
-
-	public class Slider : Selectable
-	{
-		[SerializeField]
-		float m_MinValue;
-		[SerializeField]
-		float m_MaxValue = 1f;
 		[SerializeField]
 		float m_Value;
-
-		public float minValue
-		{
-			get { return m_MinValue; }
-			set { m_MinValue = value; this.value = m_Value; }
-		}
-
-		public float maxValue
-		{
-			get { return m_MaxValue; }
-			set { m_MaxValue = value; this.value = m_Value; }
-		}
 
 		public float value
 		{
 			get { return m_Value; }
-			set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
+			set { m_Value = Mathf.Clamp01(value); }
 		}
 	}
 
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : MonoBehaviour
 	{
 		[SerializeField]
 		float m_VerticalNormalizedPosition = 1f;
