@@ -153,16 +153,6 @@ public class Panel_CardInventory : UIContainer
 
 	public void Show(bool state, bool instant = false)
 	{
-		Go.killAllTweensWithTarget(_canvas);
-		if (instant)
-		{
-			_canvas.alpha = state ? 1f : 0f;
-		}
-		else
-		{
-			_canvas.alphaTo(0.3f, state ? 1f : 0f);
-		}
-		_canvas.blocksRaycasts = state;
-		_canvas.interactable = state;
+		_canvas.SetCanvas(state, instant ? 0f : 0.3f);
 	}
 }
