@@ -113,8 +113,8 @@ public class UIDailyMissionWidget : MonoBehaviour
 			}
 			if (Panel_MissionsDaily.inst.selected)
 			{
-				// Rebuilds the whole panel on a state change while it is selected, without jumping
-				// to a notification.
+				// Rebuilds the whole panel on a state change while it is selected, without
+				// populating this widget again.
 				Panel_MissionsDaily.inst.Populate(updateMissionWidget: false);
 			}
 		}
