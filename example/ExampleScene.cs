@@ -250,7 +250,6 @@ public static class ExampleScene
 				wheel.wheelStopTargets[i].SetParent(wheel.wheelSpinner, false);
 				wheel.wheelStopTargets[i].localPosition = new Vector3(Mathf.Sin(angle), Mathf.Cos(angle), 0);
 			}
-			wheel.spinCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0.2f));
 			wheel.wheelPointer.localPosition = new Vector3(0, 1.2f, 0);
 			wheel.prizeDropperEndPoint.localPosition = new Vector3(0, -2f, 0);
 		}

@@ -87,7 +87,7 @@ public class LogoContainer : SprocketContainer
 		{
 			SM.inst.PlaySFX(SFXType.UI_MAIN_LOGO);
 			state = newState;
-            Go.to(transform, .25f, showConfig.position(new Vector3(start.x, 1.5f, start.z)));
+            Go.to(transform, .25f, showConfig.position(state == LogoState.Show ? end : new Vector3(start.x, 1.5f, start.z)));
 		}
 	}
 

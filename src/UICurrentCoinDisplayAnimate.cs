@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Counts the label up towards the saved coin balance, ten coins per step while more than ten
-/// short, then one at a time.
+/// short, then one at a time; a label above the balance drops to it.
 /// </summary>
 public class UICurrentCoinDisplayAnimate : MonoBehaviour
 {
@@ -46,14 +46,17 @@ public class UICurrentCoinDisplayAnimate : MonoBehaviour
 				// game is paused.
 				nextTimeSkip = Time.unscaledTime + 0.25f;
 			}
+			else if (currentCoins > GM.inst.currentSaveData.coins)
+			{
+				currentCoins = GM.inst.currentSaveData.coins;
+				coinLabel.text = currentCoins.ToString();
+			}
 			if (coinRect != null)
 			{
 				float preferredWidth = coinLabel.preferredWidth;
 				float x = 0f - preferredWidth * 1f;
 				coinRect.anchoredPosition = new Vector2(x, 0f);
 			}
-			// Stops only on an exact match; a balance below currentCoins never reaches it and
-			// keeps this running.
 			if (currentCoins == GM.inst.currentSaveData.coins)
 			{
 				animate = false;

@@ -30,7 +30,8 @@ public class WheelDisplayController : MonoBehaviour
 	public Transform prizeDropper, prizeDropperStartPoint, prizeDropperEndPoint;
 
 	/// <summary>
-	/// Evaluated at spin progress 0..1; its value scales a base speed of 360 degrees per second.
+	/// Evaluated at spin progress 0..1; its value, never taken below 0.2 so the spin ends, scales a
+	/// base speed of 360 degrees per second.
 	/// </summary>
 	public AnimationCurve spinCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
 
@@ -183,7 +184,7 @@ public class WheelDisplayController : MonoBehaviour
 			float normalised = turned / totalDegreesToTurn;
 
 			// Curve value 0.5 at 60 fps turns 360 * 0.5 / 60 = 3 degrees this frame.
-			float speed = 360f * spinCurve.Evaluate(normalised) * Time.deltaTime;
+			float speed = 360f * Mathf.Max(spinCurve.Evaluate(normalised), 0.2f) * Time.deltaTime;
 			turned += speed;
 			kick += speed;
 

@@ -106,6 +106,7 @@ public class MenuTests
 		Assert.Equal(LogoState.Show, logo.GetState());
 		Assert.Equal(2, up.Split('\n').Count(l => l.StartsWith("SFX UI_MAIN_LOGO")));
 		Assert.Contains("Logo spin 3", up);
+		Assert.Equal(3f, logo.transform.position.y, 3);
 
 		string down = TestGame.Run("click LogoContainer.Hide", "click LogoContainer.Hide", "click LogoContainer.Hide", "wait 1");
 		Assert.Equal(LogoState.Hide, logo.GetState());
@@ -123,6 +124,10 @@ public class MenuTests
 		Assert.Equal("31", coins.text);
 		TestGame.Run("wait 2");
 		Assert.Equal("35", coins.text);
+		UICurrentCoinDisplayAnimate display = Object.FindObjectOfType<UICurrentCoinDisplayAnimate>();
+		display.Setup(50);
+		TestGame.Run("wait 0.5");
+		Assert.Equal(("35", false), (coins.text, display.animate));
 
 		Texture a = new Texture2D(), b = new Texture2D();
 		LM.inst.recorder.snapshots.AddRange(new[] { a, b });
