@@ -103,8 +103,9 @@ public class Panel_PreGame : UIContainer
 		// so the ColorTo tweens in Show_Now change opacity and keep the hue.
 		colorFade = colorFull = colorHalf = back.color;
 		colorFade.a = 0;
-		colorHalf.a = 1;
+		colorHalf.a = 0.5f;
 		back.color = colorFull;
+		colorFull.a = 1;
 	}
 
 	/// <summary>
@@ -773,18 +774,23 @@ public class Panel_PreGame : UIContainer
 		while(t > 0) { t -= Time.unscaledDeltaTime; yield return null; }
 		dblGemCanvas.alpha = 1.0f;
 
+		t = 0.15f;
 		while(t > 0) { t -= Time.unscaledDeltaTime; yield return null; }
 		dblGemCanvas.alpha = 0.0f;
 
+		t = 0.15f;
 		while(t > 0) { t -= Time.unscaledDeltaTime; yield return null; }
 		dblGemCanvas.alpha = 1.0f;
 
+		t = 0.15f;
 		while(t > 0) { t -= Time.unscaledDeltaTime; yield return null; }
 		dblGemCanvas.alpha = 0.0f;
 		
+		t = 0.15f;
 		while(t > 0) { t -= Time.unscaledDeltaTime; yield return null; }
 		dblGemCanvas.alpha = 1.0f;
 		
+		t = 0.15f;
 		while(t > 0) { t -= Time.unscaledDeltaTime; yield return null; }
 		dblGemCanvas.alpha = 0.0f;
 

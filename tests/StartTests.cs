@@ -14,6 +14,7 @@ public class StartTests
 		Assert.Contains("mainCanvasGroup/digbyMessage [alpha 1.00]", screen);
 		Assert.Contains("mainCanvasGroup/tapCanvasGroup [alpha 1.00]", screen);
 		Assert.Equal(LogoState.Half, Panel_PreGame.inst.currentLogoState);
+		Assert.Equal(0.5f, Panel_PreGame.inst.back.color.a, 3);
 		Assert.DoesNotContain("buttonsCanvasGroup", screen);
 	}
 
