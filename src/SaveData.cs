@@ -784,9 +784,9 @@ public class SaveData
 
         List<Card> retList = new List<Card>();
 
-        // Takes at most 3 cards by highest weight and ignores numCards. Ties keep the first card
-        // met during dictionary iteration.
-        while (weightedCards.Count > 0 && retList.Count < 3)
+        // Takes at most numCards cards by highest weight. Ties keep the first card met during
+        // dictionary iteration.
+        while (weightedCards.Count > 0 && retList.Count < numCards)
         {
             float largest = -1;
             Card card = null;
@@ -1057,8 +1057,8 @@ public class SaveData
         currentWeekendDealCards.Clear();
 
         bool useAllTime = false;
-        // If the weekly pass finds nothing, all-time usage is used instead. This loop never exits
-        // when the deck holds fewer than 3 non-Uber cards.
+        // If the weekly pass finds nothing, all-time usage is used instead; when that finds nothing
+        // either, the set holds fewer than 3 cards.
         while (cards.Count < 3)
         {
             Card cardToAdd = null;
@@ -1080,6 +1080,10 @@ public class SaveData
 
             if (cardToAdd == null)
             {
+                if (useAllTime)
+                {
+                    break;
+                }
                 Debug.LogWarning("we failed to get a card for a weekend deal! This could mean we've been playing with a lot of uber cards since they can't be included. Using fallback behaviour...");
                 useAllTime = true;
             }

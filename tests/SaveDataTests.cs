@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -91,6 +92,12 @@ public class SaveDataTests
 
 		save.GetCardData(3).timeUsedThisWeek = 1000;
 		Assert.Equal(new[] { 2, 4, 1 }, Ids(save.GetWeekendSet()));
+
+		save.currentWeekendDealCards.Clear();
+		save.currentDeck.RemoveAll(d => d.uniqueId > 2 && d.uniqueId != 13);
+		List<Card> fewer = null;
+		Assert.True(Task.Run(() => fewer = save.GetWeekendSet()).Wait(5000));
+		Assert.Equal(new[] { 2, 1 }, Ids(fewer));
 	}
 
 	[Fact]
@@ -167,13 +174,14 @@ public class SaveDataTests
 	}
 
 	[Fact]
-	public void RecommendedCardsFavourNewFamiliesAndCommonCardsSkipSlottedAndEmptyAndAreAtMostThree()
+	public void RecommendedCardsFavourNewFamiliesAndCommonCardsSkipSlottedAndEmptyAndAreAtMostTheCountAsked()
 	{
 		TestGame.Start("{\"currentLoadout\":[1,-1,-1],\"currentDeck\":[{\"uniqueId\":1,\"timeRemaining\":300},{\"uniqueId\":2,\"timeRemaining\":600},"
 			+ "{\"uniqueId\":3,\"timeRemaining\":300},{\"uniqueId\":4,\"timeRemaining\":900},{\"uniqueId\":5,\"timeRemaining\":0},{\"uniqueId\":6,\"timeRemaining\":600}]}", 1);
 		SaveData save = TestGame.Save;
 
-		Assert.Equal(new[] { 3, 6, 4 }, Ids(save.GetRecommendedCardsForSlot(1, 5)));
+		Assert.Equal(new[] { 3, 6, 4, 2 }, Ids(save.GetRecommendedCardsForSlot(1, 5)));
+		Assert.Equal(new[] { 3, 6 }, Ids(save.GetRecommendedCardsForSlot(1, 2)));
 
 		save.currentLoadout = new List<int> { 3, 6, 4 };
 		Assert.Equal(new[] { 1, 2 }, Ids(save.GetRecommendedCardsForSlot(0, 3)));
