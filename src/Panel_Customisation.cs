@@ -358,7 +358,7 @@ public class Panel_Customisation : UIContainer
         Show(false);
         Panel_PreGame.inst.Show(true, false, 0.3f);
         yield return new WaitForSeconds(0.5f);
-        _root.SetActive(false);
+        if (selected == false) _root.SetActive(false);
     }
 
     public void Show(bool state, bool instant = false)
@@ -1383,16 +1383,16 @@ public class Panel_Customisation : UIContainer
         startX[1] = playerPreviewRoot.localPosition.x;
         startX[2] = trailPreviewRoot.localPosition.x;
 
+        yield return null;
+
+        InitialPopulate();
+
         clampX = new float[]
         {
             Mathf.Clamp(spawnedThemePreviews.Count - 1, 0, 1000) * -themeSpacing,
             Mathf.Clamp(spawnedPlayerPreviews.Count - 1, 0, 1000) * -playerSpacing,
             Mathf.Clamp(spawnedTrailPreviews.Count  - 1, 0, 1000) * -trailSpacing
         };
-
-        yield return null;
-
-        InitialPopulate();
 
         SetSelectedSkin(spawnedPlayerPreviews[0].skinType);
         SetSelectedTrail(spawnedTrailPreviews[0].trailType);

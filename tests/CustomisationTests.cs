@@ -52,6 +52,8 @@ public class CustomisationTests
 		Assert.Equal(new[] { 0, 1, 1 }, panel.selectedIndex);
 		TestGame.Run("swipe 800 760 200 760", "wait 1");
 		Assert.Equal(new[] { 1, 1, 1 }, panel.selectedIndex);
+		TestGame.Run("click Panel_Customisation.OnClicked_SwitchMode", "wait 0.5", "swipe 800 1160 200 1160", "wait 1");
+		Assert.Equal(1, panel.selectedIndex[1]);
 	}
 
 	[Fact]
@@ -79,6 +81,8 @@ public class CustomisationTests
 	{
 		TestGame.Start("{\"coins\":500}");
 		TestGame.Run(Open, "wait 1", "click Panel_Customisation.CycleDirectionSkin 10", "click Panel_Customisation.OnClickedBuyPlayer");
+		Panel_Customisation panel = Panel_Customisation.inst;
+		Assert.Equal((0f, (panel.spawnedPlayerPreviews.Count - 1) * -panel.playerSpacing), (panel.themePreviewRoot.localPosition.x, panel.playerPreviewRoot.localPosition.x));
 		Assert.Equal(500, TestGame.Save.coins);
 		Assert.Equal(new[] { 0 }, TestGame.Save.ownedPSkins);
 
