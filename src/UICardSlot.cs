@@ -127,6 +127,7 @@ public class UICardSlot : MonoBehaviour, IPointerDownHandler {
 			cardMystery_Uber.SetActive (false);
 			cardFront.SetActive (true);
 			key.SetDisabled (false);
+			canSlot = true;
 		}
 
 		if (c.UberAccessor != null && c.UberAccessor.subCards != null) {
@@ -210,12 +211,12 @@ public class UICardSlot : MonoBehaviour, IPointerDownHandler {
 	}
 	/// <summary>
 	/// Formats time left. For example: 3700 s gives "+1h", 120 s gives "2m", 630 s gives "+10m", 95
-	/// s gives "1m35s", and 40 s gives "40s". TimeSpan.Hours ignores whole days.
+	/// s gives "1m35s", and 40 s gives "40s". Whole days count as hours: 86400 s gives "+24h".
 	/// </summary>
 	private void SetTime(CardData data) {
 		System.TimeSpan t = System.TimeSpan.FromSeconds (data.timeRemaining);
-		if (t.Hours > 0) {
-			cardUsesText.text = string.Format ("+{0}h", t.Hours);
+		if (t.TotalHours >= 1) {
+			cardUsesText.text = string.Format ("+{0}h", (int)t.TotalHours);
 		} else if (t.Minutes > 0 && t.Seconds == 0) {
 			cardUsesText.text = string.Format ("{0}m", t.Minutes);
 		} else {
@@ -443,6 +444,8 @@ public class UICardSlot : MonoBehaviour, IPointerDownHandler {
 	public void RechargeCard () {
 		cachedData = GM.inst.currentSaveData.GetCardData (cachedCard);
 		SetTime (cachedData);
+		canSlot = cachedData.timeRemaining > 0 && cachedCard.IsInSlot () == -1;
+		ShowOverlay (canSlot == false && cachedCard.IsInSlot () == -1);
 		//Show timer increase animation
 		//Wait 0.5f
 		//Return to small size
