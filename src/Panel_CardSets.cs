@@ -92,7 +92,7 @@ public class Panel_CardSets : UIContainer
 	{
 		Show(false);
 		yield return new WaitForSeconds(0.5f);
-		_root.SetActive(false);
+		if (selected == false) _root.SetActive(false);
 	}
 
 	public void Show(bool state, bool instant = false)

@@ -50,7 +50,7 @@ public class Panel_ConfirmPrompt : UIContainer
 	{
 		_canvas.SetCanvas(false, time);
 		yield return new WaitForSeconds(time);
-		_root.SetActive(false);
+		if (selected == false) _root.SetActive(false);
 	}
 
 	// Buttons

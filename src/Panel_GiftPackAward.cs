@@ -436,7 +436,7 @@ public sealed class Panel_GiftPackAward : UIContainer
 		// after the 0.3s fade has finished.
 		Panel_PreGame.inst.Show(true, true, 0.3f);
 		yield return new WaitForSeconds(0.5f);
-		_root.SetActive(false);
+		if (selected == false) _root.SetActive(false);
 	}
 
 	public void Show(bool state, bool instant = false)

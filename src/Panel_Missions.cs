@@ -70,7 +70,7 @@ public class Panel_Missions : UIContainer
 			UICardSlotManager.inst.Show(true);
 		}
 		yield return new WaitForSeconds(0.5f);
-		_root.SetActive(false);
+		if (selected == false) _root.SetActive(false);
 	}
 
 	public void Show(bool state, bool instant = false)
@@ -156,7 +156,6 @@ public class Panel_Missions : UIContainer
 					// Container height grows by each widget's height plus 20 padding, plus 60 set
 					// below for the header.
 					startPos.y += (missionWidget._rootTransform.rect.height + padding);
-					container.widgets.Add(missionWidget);
 				}
 				container._transform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, startPos.y + 60f);
 

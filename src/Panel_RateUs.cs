@@ -33,7 +33,7 @@ public class Panel_RateUs : UIContainer
 	{
 		_canvasGroup.alphaTo(time, 0);
 		yield return new WaitForSeconds(time);
-		_root.SetActive(false);		
+		if (selected == false) _root.SetActive(false);		
 	}
 
 	// Buttons

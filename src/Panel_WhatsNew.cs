@@ -42,7 +42,7 @@ public class Panel_WhatsNew : UIContainer
 	{
 		_canvas.SetCanvas(false, 0.3f);
 		yield return new WaitForSeconds(0.5f);
-		_root.SetActive(false);
+		if (selected == false) _root.SetActive(false);
 	}
 
 	// Buttons

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Shows the current daily mission, refreshed at most once a second; labels are rebuilt only when
-/// the mission object or its state changes.
+/// the mission object, its progress or its state changes.
 /// </summary>
 public class UIDailyMissionWidget : MonoBehaviour
 {
@@ -58,7 +58,7 @@ public class UIDailyMissionWidget : MonoBehaviour
 		{
 			return;
 		}
-		if (flag)
+		if (flag || cachedData.GetNormalisedProgress() != lastPercent)
 		{
 			if (missionName != null)
 			{

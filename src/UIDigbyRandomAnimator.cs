@@ -40,7 +40,10 @@ public class UIDigbyRandomAnimator : MonoBehaviour
 			{
 				dblBlinking = true;
 				blinkCount = 0;
-				cachedSprite = _image.sprite;
+				if (_image.sprite != blinkSprite)
+				{
+					cachedSprite = _image.sprite;
+				}
 				_image.sprite = blinkSprite;
 				waitTimer = Time.unscaledTime + 0.05f;
 			}
