@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -96,7 +96,9 @@ public class SaveDataTests
 		save.currentWeekendDealCards.Clear();
 		save.currentDeck.RemoveAll(d => d.uniqueId > 2 && d.uniqueId != 13);
 		List<Card> fewer = null;
-		Assert.True(Task.Run(() => fewer = save.GetWeekendSet()).Wait(5000));
+		Thread weekend = new Thread(() => fewer = save.GetWeekendSet()) { IsBackground = true };
+		weekend.Start();
+		Assert.True(weekend.Join(5000));
 		Assert.Equal(new[] { 2, 1 }, Ids(fewer));
 	}
 
