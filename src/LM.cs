@@ -30,18 +30,12 @@ public class LM : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Coin counters count up to the new balance; one showing more than the balance drops to it.
+	/// Coin counters move to the new balance.
 	/// </summary>
 	public void NotifyCoinsModified()
 	{
-		int coins = GM.inst.currentSaveData.coins;
 		foreach (UICurrentCoinDisplayAnimate display in FindObjectsOfType<UICurrentCoinDisplayAnimate>())
 		{
-			if (display.currentCoins > coins)
-			{
-				display.currentCoins = coins;
-				display.coinLabel.text = coins.ToString();
-			}
 			display.animate = true;
 		}
 	}
