@@ -12,7 +12,7 @@ public class Digger_Player : MonoBehaviour
 	public string skinName;
 	public Sprite skinIcon;
 	public SkinPreview skinPreview;
-	public float shipVertsion;
+	public float shipVersion;
 
 	[HideInInspector]
 	public Transform _transform;

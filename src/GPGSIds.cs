@@ -2,7 +2,7 @@
 /// Const strings are copied into each caller at compile time, so editing one means rebuilding every
 /// assembly that uses it.
 /// </summary>
-public static class GPGsIds
+public static class GPGSIds
 {
 	public const string leaderboard_best_depth = "YOUR_LEADERBOARD_BEST_DEPTH_ID";
 	public const string achievement_the_definition_of_insanity = "YOUR_ACHIEVEMENT_DEFINITION_OF_INSANITY_ID";

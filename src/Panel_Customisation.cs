@@ -922,9 +922,9 @@ public class Panel_Customisation : UIContainer
             {
                 // Select is offered unless this theme is already equipped and shuffle is off.
                 // Current shows in exactly the opposite case.
-                selectThemeButton.gameObject.SetActive(GM.inst.currentSaveData.CurrentTheme != selectedTheme.themType || GM.inst.currentSaveData.shuffleTheme);
+                selectThemeButton.gameObject.SetActive(GM.inst.currentSaveData.CurrentTheme != selectedTheme.themeType || GM.inst.currentSaveData.shuffleTheme);
                 lockedTheme.gameObject.SetActive(false);
-                currentTheme.SetActive(GM.inst.currentSaveData.CurrentTheme == selectedTheme.themType && GM.inst.currentSaveData.shuffleTheme == false);
+                currentTheme.SetActive(GM.inst.currentSaveData.CurrentTheme == selectedTheme.themeType && GM.inst.currentSaveData.shuffleTheme == false);
             }
             else
             {
@@ -934,12 +934,12 @@ public class Panel_Customisation : UIContainer
                 currentTheme.SetActive(false);
             }
 
-            storeButtonGameIcon[1].sprite = TM.inst.GetStoreIconByTheme(selectedTheme.themType);
-            SetStoreButton(1, TM.inst.GetStoreURLByTheme(selectedTheme.themType));
+            storeButtonGameIcon[1].sprite = TM.inst.GetStoreIconByTheme(selectedTheme.themeType);
+            SetStoreButton(1, TM.inst.GetStoreURLByTheme(selectedTheme.themeType));
 
-            // The "New" badge is driven by shipVertsion equalling 1.5. The same value defines the
+            // The "New" badge is driven by shipVersion equalling 1.5. The same value defines the
             // New filter mode.
-            if (selectedTheme.shipVertsion == 1.5f)
+            if (selectedTheme.shipVersion == 1.5f)
             {
                 newTheme.SetActive(true);
             }
@@ -980,7 +980,7 @@ public class Panel_Customisation : UIContainer
             storeButtonGameIcon[0].sprite = TM.inst.GetStoreIconByCharacter(selectedPlayer.skinType);
             SetStoreButton(0, TM.inst.GetStoreURLByCharacter(selectedPlayer.skinType));
 
-            if (selectedPlayer.shipVertsion == 1.5f)
+            if (selectedPlayer.shipVersion == 1.5f)
             {
                 newCharacter.SetActive(true);
             }
@@ -1141,17 +1141,17 @@ public class Panel_Customisation : UIContainer
     {
         if (selectedTheme != null)
         {
-            GM.inst.currentSaveData.CurrentTheme = selectedTheme.themType;
+            GM.inst.currentSaveData.CurrentTheme = selectedTheme.themeType;
             GM.inst.currentSaveData.shuffleTheme = false;
 
-            TM.inst.SetTheme(selectedTheme.themType);
+            TM.inst.SetTheme(selectedTheme.themeType);
         }
         else if (selectedThemePreview.themeType == ThemeTypes.Random)
         {
             GM.inst.currentSaveData.shuffleTheme = true;
             // With shuffle on, a random theme is applied at once so the scene behind the panel
             // changes.
-            TM.inst.currentIndex = (int)TM.inst.GetRandomTheme().themType;
+            TM.inst.currentIndex = (int)TM.inst.GetRandomTheme().themeType;
         }
 
         if (selectedThemePreview != null)
@@ -1427,7 +1427,7 @@ public class Panel_Customisation : UIContainer
     {
         if (currentDisplayMode == CustomDisplayModes.New)
         {
-            return t.shipVertsion == 1.5f;
+            return t.shipVersion == 1.5f;
         }
         else if (currentDisplayMode == CustomDisplayModes.Owned)
         {

@@ -193,7 +193,7 @@ public sealed class Panel_GiftPackAward : UIContainer
 			startXPos = Mathf.Clamp(startXPos, -300, 0);
 		}
 		float yPos = -100;
-		float xInc = 190;
+		float yInc = 190;
 		// Under 4 cards sits a bit lower; over 9 cards rows are packed 170 apart instead of 190 to
 		// fit on screen.
 		if (currentCardCount < 4)
@@ -202,7 +202,7 @@ public sealed class Panel_GiftPackAward : UIContainer
 		}
 		else if (currentCardCount > 9)
 		{
-			xInc = 170f;
+			yInc = 170f;
 		}
 
 		int xOffsetCount = 0;
@@ -220,7 +220,7 @@ public sealed class Panel_GiftPackAward : UIContainer
 			{
 				xOffsetCount = 0;
 				posx = startXPos;
-				yPos -= xInc;
+				yPos -= yInc;
 			}
 		}
 	}

@@ -185,25 +185,25 @@ public class Panel_Missions : UIContainer
 
 		int numMissions = missionWidgets.Count;
 		// Index of the first completed mission in widget order, or -1 if none is complete.
-		int badMissionIndex = -1;
+		int firstCompleteIndex = -1;
 		for(int i =0; i < numMissions; i++)
 		{
 			if (missionWidgets[i].CachedMissionDetails.IsComplete())
 			{
-				badMissionIndex = i;
+				firstCompleteIndex = i;
 				break;
 			}
 		}
 
-		if (badMissionIndex != -1)
+		if (firstCompleteIndex != -1)
 		{
 			// Scrolls to the completed mission's container by its share of the content height,
 			// then moves further down by up to a quarter, scaled by how far down the list the
 			// mission is. For index 5 of 20 that extra is 0.25 * 0.25 = 0.0625.
-			float offsettooLargeByThisAmount = ((RectTransform)missionWidgets[badMissionIndex]._rootTransform.parent).anchoredPosition.y;
+			float offsettooLargeByThisAmount = ((RectTransform)missionWidgets[firstCompleteIndex]._rootTransform.parent).anchoredPosition.y;
 			float percentage = offsettooLargeByThisAmount / missionWidgetParent.sizeDelta.y;
 			scroller.verticalNormalizedPosition = 1f - Mathf.Abs(percentage);
-			float quarter = 0.25f * ((float)badMissionIndex / (float)numMissions);
+			float quarter = 0.25f * ((float)firstCompleteIndex / (float)numMissions);
 			scroller.verticalNormalizedPosition -= quarter;
 		}
 	}

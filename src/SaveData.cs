@@ -1191,13 +1191,12 @@ public class SaveData
         return Mathf.Clamp(10f - (float)(gemBonusExpires - GM.inst.GetNowTime()).TotalMinutes, 0f, 10f) / 10f;
     }
 
-    public float GetAutoBuckerTimeLeft()
+    public float GetAutoBucketTimeLeft()
     {
         float maxTime = GM.inst.currentShopInventory.timerDigBotAd;
-        float timeElapsed = (float)GetTimeREmainingOnDigBotAdPeriod().TotalMinutes;
-        // Despite its name, timeElapsed holds the time remaining. Ten of 30 minutes left gives
-        // 20/30, about 0.67. A maxTime of 0 divides by zero.
-        float ratioLeft = Mathf.Clamp(maxTime - timeElapsed, 0, maxTime) / maxTime;
+        float timeRemaining = (float)GetTimeRemainingOnDigBotAdPeriod().TotalMinutes;
+        // Ten of 30 minutes left gives 20/30, about 0.67. A maxTime of 0 divides by zero.
+        float ratioLeft = Mathf.Clamp(maxTime - timeRemaining, 0, maxTime) / maxTime;
         return ratioLeft;
     }
 
@@ -1345,7 +1344,7 @@ public class SaveData
         serialisedDigBotAdPeriod = digBotAdPeriod.ToBinary();
     }
 
-    public TimeSpan GetTimeREmainingOnDigBotAdPeriod()
+    public TimeSpan GetTimeRemainingOnDigBotAdPeriod()
     {
         return digBotAdPeriod - GM.inst.GetNowTime();
     }

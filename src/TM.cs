@@ -25,7 +25,7 @@ public class TM : MonoBehaviour
 	{
 		public PlayerSkin skinType;
 		public string skinName;
-		public float shipVertsion;
+		public float shipVersion;
 		/// <summary>
 		/// Store page of another game this character comes from; empty for the game's own.
 		/// </summary>
@@ -77,7 +77,7 @@ public class TM : MonoBehaviour
 
 		if (save.shuffleTheme == true)
 		{
-			SetTheme(GetRandomTheme().themType);
+			SetTheme(GetRandomTheme().themeType);
 		}
 		else
 		{
@@ -112,7 +112,7 @@ public class TM : MonoBehaviour
 		Digger_Player player = NewPrefabObject(item.skinType.ToString(), prefabRoot).AddComponent<Digger_Player>();
 		player.skinType = item.skinType;
 		player.skinName = item.skinName;
-		player.shipVertsion = item.shipVertsion;
+		player.shipVersion = item.shipVersion;
 		player.skinIcon = Resources.Load<Sprite>("Characters/" + item.skinType);
 
 		SkinPreview preview = NewPrefabObject(item.skinType + "_Preview", prefabRoot).AddComponent<SkinPreview>();
@@ -143,7 +143,7 @@ public class TM : MonoBehaviour
 	/// </summary>
 	public TileTheme GetTheme(ThemeTypes t)
 	{
-		ThemeItem item = themeItems.Find(i => i.theme.themType == t);
+		ThemeItem item = themeItems.Find(i => i.theme.themeType == t);
 		return item != null ? item.theme : null;
 	}
 
@@ -221,7 +221,7 @@ public class TM : MonoBehaviour
 
 	public string GetStoreURLByTheme(ThemeTypes t)
 	{
-		return themeItems.Find(i => i.theme.themType == t).storeURL;
+		return themeItems.Find(i => i.theme.themeType == t).storeURL;
 	}
 
 	public string GetStoreURLByCharacter(PlayerSkin s)

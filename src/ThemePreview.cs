@@ -15,7 +15,7 @@ public class ThemePreview : MonoBehaviour
 
 	public void ApplyTheme(TileTheme theme)
 	{
-		themeType = theme.themType;
+		themeType = theme.themeType;
 	}
 
 	public void Bounce()

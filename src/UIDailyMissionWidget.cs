@@ -46,19 +46,19 @@ public class UIDailyMissionWidget : MonoBehaviour
 
 	public void Populate()
 	{
-		bool flag = false;
+		bool missionChanged = false;
 		// Reference comparison: a new mission object counts as a change even when its contents
 		// match.
 		if (MM.inst.GetDailyMissionDetails() != cachedData)
 		{
 			cachedData = MM.inst.GetDailyMissionDetails();
-			flag = true;
+			missionChanged = true;
 		}
 		if (cachedData == null)
 		{
 			return;
 		}
-		if (flag || cachedData.GetNormalisedProgress() != lastPercent)
+		if (missionChanged || cachedData.GetNormalisedProgress() != lastPercent)
 		{
 			if (missionName != null)
 			{
@@ -70,7 +70,7 @@ public class UIDailyMissionWidget : MonoBehaviour
 			}
 		}
 		// Collected missions refresh every pass so the next-mission countdown keeps ticking.
-		if (flag || cachedState != cachedData.MissionState || cachedData.MissionState == DailyMissionState.FinishedAndCollectedReward)
+		if (missionChanged || cachedState != cachedData.MissionState || cachedData.MissionState == DailyMissionState.FinishedAndCollectedReward)
 		{
 			if (missionTimeDescriptor != null)
 			{
@@ -87,8 +87,8 @@ public class UIDailyMissionWidget : MonoBehaviour
 				}
 				else
 				{
-					TimeSpan timeSpan = CalculateTimeToMissionExpiry();
-					missionTimeDescriptor.PopulateText("DAILY_MISSION_NEXT", $"{timeSpan.Hours}h{timeSpan.Minutes}m{timeSpan.Seconds}s");
+					TimeSpan timeLeft = CalculateTimeToMissionExpiry();
+					missionTimeDescriptor.PopulateText("DAILY_MISSION_NEXT", $"{timeLeft.Hours}h{timeLeft.Minutes}m{timeLeft.Seconds}s");
 				}
 				missionTimeDescriptor.gameObject.SetActive(cachedData.MissionState != DailyMissionState.InProgress);
 				if (Panel_MissionsDaily.inst.selected)
@@ -159,19 +159,19 @@ public class UIDailyMissionWidget : MonoBehaviour
 				{
 					timerHeading.SetActive(value: true);
 				}
-				TimeSpan timeSpan2 = CalculateTimeToMissionExpiry();
+				TimeSpan timeLeft = CalculateTimeToMissionExpiry();
 				// Drops leading zero units: 1h5m3s, then 12m0s, then 7s.
-				if (timeSpan2.Hours > 0)
+				if (timeLeft.Hours > 0)
 				{
-					timer.text = $"{timeSpan2.Hours}h{timeSpan2.Minutes}m{timeSpan2.Seconds}s";
+					timer.text = $"{timeLeft.Hours}h{timeLeft.Minutes}m{timeLeft.Seconds}s";
 				}
-				else if (timeSpan2.Minutes > 0)
+				else if (timeLeft.Minutes > 0)
 				{
-					timer.text = $"{timeSpan2.Minutes}m{timeSpan2.Seconds}s";
+					timer.text = $"{timeLeft.Minutes}m{timeLeft.Seconds}s";
 				}
 				else
 				{
-					timer.text = $"{timeSpan2.Seconds}s";
+					timer.text = $"{timeLeft.Seconds}s";
 				}
 			}
 		}

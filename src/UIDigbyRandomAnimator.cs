@@ -34,9 +34,9 @@ public class UIDigbyRandomAnimator : MonoBehaviour
 	{
 		if (switchTimer < Time.unscaledTime && waitTimer < Time.unscaledTime)
 		{
-			int num = Random.Range(0, 100);
+			int roll = Random.Range(0, 100);
 			// About one pass in five starts a double blink: blink, open 0.05s, blink 0.1s.
-			if (!dblBlinking && num > 80)
+			if (!dblBlinking && roll > 80)
 			{
 				dblBlinking = true;
 				blinkCount = 0;
@@ -63,7 +63,7 @@ public class UIDigbyRandomAnimator : MonoBehaviour
 					dblBlinking = false;
 				}
 			}
-			else if (!blinking && num > 50)
+			else if (!blinking && roll > 50)
 			{
 				blinking = true;
 				_image.sprite = blinkSprite;

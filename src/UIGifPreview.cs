@@ -24,15 +24,15 @@ public class UIGifPreview : MonoBehaviour
 			_rawImage.texture = LM.inst.recorder.screenshot;
 		}
 		// Scales the clip to 320 units high keeping aspect; a 640x480 recording gives 426.7 wide.
-		float num = 320f / (float)LM.inst.recorder.height * (float)LM.inst.recorder.width;
+		float width = 320f / LM.inst.recorder.height * LM.inst.recorder.width;
 		if (imageRect != null)
 		{
-			imageRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, num);
+			imageRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
 		}
 		if (backRect != null)
 		{
 			// The backing only grows, never shrinking below its current width.
-			backRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, Mathf.Max(num + extraWidth, backRect.rect.width));
+			backRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, Mathf.Max(width + extraWidth, backRect.rect.width));
 		}
 		frame = 0;
 	}

@@ -45,14 +45,14 @@ public class UIMissionWidget : MonoBehaviour
 		{
 			missionName.PopulateText(details.missionPublicName);
 		}
-		bool flag = details.Data.level > starsOn.Length;
+		bool allTiersDone = details.Data.level > starsOn.Length;
 		for (int i = 0; i < starsOn.Length; i++)
 		{
 			starsOn[i].SetActive(i < details.Data.level - 1);
 			// starsOff is indexed with starsOn's length and needs at least as many entries.
 			starsOff[i].SetActive(i >= details.Data.level - 1);
 		}
-		if (!flag)
+		if (!allTiersDone)
 		{
 			if (missionNormalisedProgress != null)
 			{
@@ -121,25 +121,25 @@ public class UIMissionWidget : MonoBehaviour
 		}
 		// Input is blocked briefly so the coin animation can play; bigger rewards block longer.
 		SprocketInputModule.realTimeBlocker = Time.unscaledTime + 1f;
-		int num = cachedMission.GetReward();
+		int coinsShown = cachedMission.GetReward();
 		// Only the number of flying coins shown is scaled down: 50 shows 35, 100 shows 50, over
 		// 100 shows 75, others unchanged.
-		if (num == 50)
+		if (coinsShown == 50)
 		{
-			num = 35;
+			coinsShown = 35;
 		}
-		else if (num == 100)
+		else if (coinsShown == 100)
 		{
-			num = 50;
+			coinsShown = 50;
 			SprocketInputModule.realTimeBlocker = Time.unscaledTime + 1.5f;
 		}
-		else if (num > 100)
+		else if (coinsShown > 100)
 		{
-			num = 75;
+			coinsShown = 75;
 			SprocketInputModule.realTimeBlocker = Time.unscaledTime + 2f;
 		}
 		CoinIcon.moveDuration = 0.75f;
-		Panel_TextPopup.inst.SpamCoinsBig(num, completeButton.transform.position, accum: false);
+		Panel_TextPopup.inst.SpamCoinsBig(coinsShown, completeButton.transform.position, accum: false);
 		// Repopulates with the same container to show the next tier or the completed state.
 		Populate(cachedMission, completeButton.container);
 	}

@@ -152,7 +152,7 @@ public class SaveDataTests
 		before = DateTime.Now;
 		save.SetDigBotAdPeriod(10);
 		Assert.InRange(save.digBotAdPeriod, before.AddMinutes(10), DateTime.Now.AddMinutes(10));
-		Assert.Equal(20f / 30f, save.GetAutoBuckerTimeLeft(), 2);
+		Assert.Equal(20f / 30f, save.GetAutoBucketTimeLeft(), 2);
 
 		save.autoBots = true;
 		Assert.True(save.CanAutoEmptyBucket(DateTime.MaxValue));
