@@ -163,8 +163,7 @@ public class Panel_Customisation : UIContainer
 
     /// <summary>
     /// Prepares the scene for browsing. The carousels are rebuilt and re-centred on the saved
-    /// choices only when the reason is the zero enum value; other reasons just show the panel
-    /// again.
+    /// choices only when focus moved up the stack; other reasons just show the panel again.
     /// </summary>
     protected override void OnGainedFocus(ContainerFocusReason reason)
     {
@@ -190,7 +189,7 @@ public class Panel_Customisation : UIContainer
 
         // Finds where each saved choice sits in its list. IndexOf(Find(...)) returns -1 if the
         // saved item was not spawned.
-        if (reason == 0)
+        if (reason == ContainerFocusReason.FocusMovedUpStack)
         {
             selectedIndex[0] = spawnedThemePreviews.IndexOf(spawnedThemePreviews.Find(p => p.themeType == GM.inst.currentSaveData.CurrentTheme));
             selectedIndex[1] = spawnedPlayerPreviews.IndexOf(

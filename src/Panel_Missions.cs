@@ -121,7 +121,7 @@ public class Panel_Missions : UIContainer
 				{
 					// Places each new container below the previous one, 20 units further down than
 					// that container's rect y offset.
-					pos = containers[containers.Count - 1]._transform.anchoredPosition - -new Vector2(0, containers[containers.Count - 1]._transform.rect.y - 20f);
+					pos = containers[containers.Count - 1]._transform.anchoredPosition + new Vector2(0, containers[containers.Count - 1]._transform.rect.y - 20f);
 				}
 
 				Vector2 startPos = Vector2.zero;
@@ -203,7 +203,7 @@ public class Panel_Missions : UIContainer
 			float offsettooLargeByThisAmount = ((RectTransform)missionWidgets[firstCompleteIndex]._rootTransform.parent).anchoredPosition.y;
 			float percentage = offsettooLargeByThisAmount / missionWidgetParent.sizeDelta.y;
 			scroller.verticalNormalizedPosition = 1f - Mathf.Abs(percentage);
-			float quarter = 0.25f * ((float)firstCompleteIndex / (float)numMissions);
+			float quarter = 0.25f * ((float)firstCompleteIndex / numMissions);
 			scroller.verticalNormalizedPosition -= quarter;
 		}
 	}

@@ -116,11 +116,11 @@ public class Panel_PreGame : UIContainer
 	{
 		if(instant)
 		{
-			mainCanvasGroup.alpha = (float)(state ? 1 : 0);
+			mainCanvasGroup.alpha = state ? 1f : 0f;
 		}
 		else
 		{
-			mainCanvasGroup.alphaTo(speed, (float)(state ? 1 : 0));
+			mainCanvasGroup.alphaTo(speed, state ? 1f : 0f);
 		}
 		mainCanvasGroup.blocksRaycasts = state;
 		mainCanvasGroup.interactable = state;
@@ -179,11 +179,11 @@ public class Panel_PreGame : UIContainer
 
 		if(instant)
 		{
-			buttonsCanvasGroup.alpha = (float)(state ? 1 : 0);
+			buttonsCanvasGroup.alpha = state ? 1f : 0f;
 		}
 		else
 		{
-			buttonsCanvasGroup.alphaTo(0.5f, (float)(state ? 1 : 0));
+			buttonsCanvasGroup.alphaTo(0.5f, state ? 1f : 0f);
 		}
 		buttonsCanvasGroup.blocksRaycasts = state;
 		buttonsCanvasGroup.interactable = state;
@@ -207,7 +207,7 @@ public class Panel_PreGame : UIContainer
 	
 	void ShowSwipeIntro(bool state)
 	{
-		tapCanvasGroup.alphaTo(0.5f, (float)(state ? 1 : 0));
+		tapCanvasGroup.alphaTo(0.5f, state ? 1f : 0f);
 	}
 
 	void Update()
@@ -396,7 +396,7 @@ public class Panel_PreGame : UIContainer
 		readyToStart = false;
 		// Only the full logo catches taps. In the half and hidden states touches pass through to
 		// the menu.
-		logoCanvasGroup.blocksRaycasts = state == LogoState.Show ? true : false;
+		logoCanvasGroup.blocksRaycasts = state == LogoState.Show;
 
 		// WHATSNEW
 		tutorialFingerMissions.SetActive(false);
@@ -437,7 +437,7 @@ public class Panel_PreGame : UIContainer
 					// the discard runs.
 					blockSettings = true; // WHATSNEW
 				}
-			};
+			}
 
 			starBurst.Flash();
 

@@ -14,7 +14,7 @@ public class SaveData
     /// Equal to int.MaxValue. AddCoins clamps to this, so the sum can wrap negative before the
     /// clamp and then land at 0 rather than at the cap.
     /// </summary>
-    public const int MAX_COINS = 2147483647;
+    public const int MAX_COINS = int.MaxValue;
 
     public int version;
     public float buildVersion;
@@ -444,7 +444,7 @@ public class SaveData
         }
         else
         {
-            return string.Format("{0:0.00}M", ((float)coins / (float)1000000));
+            return string.Format("{0:0.00}M", coins / 1000000f);
         }
     }
 
@@ -1398,7 +1398,7 @@ public class MinMaxAvgIntContainer
         }
         else
         {
-            return (float)total / (float)count;
+            return (float)total / count;
         }
     }
 }

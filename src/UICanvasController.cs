@@ -15,14 +15,14 @@ public class UICanvasController : MonoBehaviour {
 		}
 		// Divides by the canvas scale. For example, 1080 pixels at scale 1.5 gives 720 canvas
 		// units.
-		return (float)Screen.width / (float)canvasRect.localScale.x;
+		return Screen.width / canvasRect.localScale.x;
 	}
 	public static float GetHeight () {
 		if (canvasRect == null) {
 			canvasRect = GameObject.Find ("Canvas").GetComponent<RectTransform>();
 		}
 		// The height also uses the x scale, so this assumes the canvas scales uniformly.
-		return (float)Screen.height / (float)canvasRect.localScale.x;
+		return Screen.height / canvasRect.localScale.x;
 	}
 	public static float GetScale () {
 		if (canvasRect == null) {
@@ -31,8 +31,8 @@ public class UICanvasController : MonoBehaviour {
 		// The scale is logged only once per run, on the first call.
 		if (hasPrintedScale == false) {
 			hasPrintedScale = true;
-			Debug.LogWarning ("*** SCALE: " + (float)canvasRect.localScale.x);
+			Debug.LogWarning ("*** SCALE: " + canvasRect.localScale.x);
 		}
-		return (float)canvasRect.localScale.x;
+		return canvasRect.localScale.x;
 	}
 }

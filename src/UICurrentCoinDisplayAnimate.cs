@@ -25,7 +25,7 @@ public class UICurrentCoinDisplayAnimate : MonoBehaviour
 
 	private void Update()
 	{
-		if (!(GM.inst.currentSaveData == null) && !(coinLabel.text == null) && animate)
+		if (GM.inst.currentSaveData != null && coinLabel.text != null && animate)
 		{
 			if (nextTimeSkip > Time.unscaledTime)
 			{
@@ -53,9 +53,7 @@ public class UICurrentCoinDisplayAnimate : MonoBehaviour
 			}
 			if (coinRect != null)
 			{
-				float preferredWidth = coinLabel.preferredWidth;
-				float x = 0f - preferredWidth * 1f;
-				coinRect.anchoredPosition = new Vector2(x, 0f);
+				coinRect.anchoredPosition = new Vector2(-coinLabel.preferredWidth, 0f);
 			}
 			if (currentCoins == GM.inst.currentSaveData.coins)
 			{

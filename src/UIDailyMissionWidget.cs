@@ -134,14 +134,14 @@ public class UIDailyMissionWidget : MonoBehaviour
 				{
 					if (!percentageText.gameObject.activeSelf)
 					{
-						percentageText.gameObject.SetActive(value: true);
+						percentageText.gameObject.SetActive(true);
 					}
 					// Truncates, so 0.999 reads 99% rather than 100%.
 					percentageText.text = $"{(int)(normalisedProgress * 100f)}%";
 				}
 				if (percentageHeading != null && !percentageHeading.activeSelf)
 				{
-					percentageHeading.SetActive(value: true);
+					percentageHeading.SetActive(true);
 				}
 				lastPercent = normalisedProgress;
 			}
@@ -153,11 +153,11 @@ public class UIDailyMissionWidget : MonoBehaviour
 			{
 				if (!timer.gameObject.activeSelf)
 				{
-					timer.gameObject.SetActive(value: true);
+					timer.gameObject.SetActive(true);
 				}
 				if (timerHeading != null && !timerHeading.activeSelf)
 				{
-					timerHeading.SetActive(value: true);
+					timerHeading.SetActive(true);
 				}
 				TimeSpan timeLeft = CalculateTimeToMissionExpiry();
 				// Drops leading zero units: 1h5m3s, then 12m0s, then 7s.
@@ -179,19 +179,19 @@ public class UIDailyMissionWidget : MonoBehaviour
 		{
 			if (percentageText != null && percentageText.gameObject.activeSelf)
 			{
-				percentageText.gameObject.SetActive(value: false);
+				percentageText.gameObject.SetActive(false);
 			}
 			if (percentageHeading != null && percentageHeading.activeSelf)
 			{
-				percentageHeading.SetActive(value: false);
+				percentageHeading.SetActive(false);
 			}
 			if (timer != null && timer.gameObject.activeSelf)
 			{
-				timer.gameObject.SetActive(value: false);
+				timer.gameObject.SetActive(false);
 			}
 			if (timerHeading != null && timerHeading.activeSelf)
 			{
-				timerHeading.SetActive(value: false);
+				timerHeading.SetActive(false);
 			}
 		}
 	}

@@ -17,8 +17,7 @@ public class UIGifPreview : MonoBehaviour
 
 	private void OnEnable()
 	{
-		// Screenshot mode shows a still image; ShareMode value 0 plays the recorded snapshots
-		// instead.
+		// Screenshot mode shows a still image; Gif mode plays the recorded snapshots instead.
 		if (GM.inst.currentSaveData.ShareMode == ShareMode.Screenshot)
 		{
 			_rawImage.texture = LM.inst.recorder.screenshot;
@@ -39,7 +38,7 @@ public class UIGifPreview : MonoBehaviour
 
 	private void Update()
 	{
-		if (GM.inst.currentSaveData.ShareMode != 0 || !(Time.unscaledTime > nextUpdate))
+		if (GM.inst.currentSaveData.ShareMode != ShareMode.Gif || !(Time.unscaledTime > nextUpdate))
 		{
 			return;
 		}

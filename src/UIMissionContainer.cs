@@ -25,12 +25,12 @@ public class UIMissionContainer : MonoBehaviour
 		if (GM.inst.currentSaveData.level < missionLevel)
 		{
 			headerText.PopulateText("MISSION_LOCK", missionLevel.ToString());
-			lockIcon.SetActive(value: true);
+			lockIcon.SetActive(true);
 		}
 		else
 		{
 			headerText.PopulateText("MISSION_UNLOCKED", missionLevel.ToString());
-			lockIcon.SetActive(value: false);
+			lockIcon.SetActive(false);
 		}
 		SetLocked(GM.inst.currentSaveData.level < missionLevel);
 	}

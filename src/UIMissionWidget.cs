@@ -61,17 +61,17 @@ public class UIMissionWidget : MonoBehaviour
 			if (completeButton != null)
 			{
 				completeButton.container = container;
-				completeButton.gameObject.SetActive(value: true);
+				completeButton.gameObject.SetActive(true);
 				completeButton.SetDisabled(!details.IsComplete());
 				comleptionValue.text = details.GetReward().ToString();
 			}
 			if (completeIcon != null)
 			{
-				completeIcon.SetActive(value: false);
+				completeIcon.SetActive(false);
 			}
 			if (missionNormalisedProgress != null && !missionNormalisedProgress.gameObject.activeSelf)
 			{
-				missionNormalisedProgress.gameObject.SetActive(value: true);
+				missionNormalisedProgress.gameObject.SetActive(true);
 			}
 			if (missionDescription != null)
 			{
@@ -91,20 +91,18 @@ public class UIMissionWidget : MonoBehaviour
 		}
 		if (completeIcon != null)
 		{
-			completeIcon.SetActive(value: true);
+			completeIcon.SetActive(true);
 		}
 		if (completeButton != null)
 		{
-			completeButton.gameObject.SetActive(value: false);
+			completeButton.gameObject.SetActive(false);
 		}
 		if (missionNormalisedProgress != null && missionNormalisedProgress.gameObject.activeSelf)
 		{
-			missionNormalisedProgress.gameObject.SetActive(value: false);
+			missionNormalisedProgress.gameObject.SetActive(false);
 		}
 		if (missionDescription != null)
 		{
-			// The result is discarded; only the call remains.
-			_ = details.GetRequiredAmount();
 			missionDescription.PopulateText("MISSIONCOMPLETE");
 		}
 	}
