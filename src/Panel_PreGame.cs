@@ -368,7 +368,7 @@ public class Panel_PreGame : UIContainer
 
 		SM.inst.PlaySFX(SFXType.UI_TAP_START);
 
-		UICardSlotManager.inst.SetCanvasInteration(false);
+		UICardSlotManager.inst.SetCanvasInteraction(false);
 		
 		StartCoroutine(LM.inst.PreGameProcess());
 	}
@@ -429,7 +429,7 @@ public class Panel_PreGame : UIContainer
 			if(CardM.inst.HasCardsToDiscard())
 			{
 				blockSettings = true; // WHATSNEW
-				UICardSlotManager.inst.Disolve();
+				UICardSlotManager.inst.Dissolve();
 				while(UICardSlotManager.inst.isDiscarding) 
 				{
 					yield return null;

@@ -404,23 +404,23 @@ public class SaveData
     /// tokens are tried first and created tokens second. The two pools are never combined, so 2
     /// premium and 2 created cannot pay for 3.
     /// </summary>
-    public bool SpendToken(int amount, out bool spentPremimum)
+    public bool SpendToken(int amount, out bool spentPremium)
     {
         if(premiumTokens + amount >= 0)
         {
             premiumTokens += amount;
-            spentPremimum = true;
+            spentPremium = true;
             return true;
         }        
         else if(createdTokens + amount >= 0)
         {
             createdTokens += amount;
-            spentPremimum = false;
+            spentPremium = false;
             return true;
         }
         else
         {
-            spentPremimum = false;
+            spentPremium = false;
             return false;
         }
     }
@@ -436,7 +436,7 @@ public class SaveData
     /// <summary>
     /// Values of 999999 and up show in millions with two decimals, so 1234567 shows as "1.23M".
     /// </summary>
-    public string GetCointString()
+    public string GetCoinString()
     {
         if (coins < 999999)
         {

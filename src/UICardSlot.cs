@@ -147,9 +147,9 @@ public class UICardSlot : MonoBehaviour, IPointerDownHandler {
 				frame.color = familyColor;
 
 				Image bigSprite = uberBig_Icon [i];
-				Sprite cosntSprite = c.UberAccessor.GetSpriteUber (i);
-				uberSmall_Icon [i].sprite = cosntSprite;
-				bigSprite.sprite = cosntSprite;
+				Sprite uberSprite = c.UberAccessor.GetSpriteUber (i);
+				uberSmall_Icon [i].sprite = uberSprite;
+				bigSprite.sprite = uberSprite;
 			}
 
 			standardCanvasBig.alpha = 0f;
@@ -235,7 +235,7 @@ public class UICardSlot : MonoBehaviour, IPointerDownHandler {
 	/// Shows a card with no save data and no time left, for dissolve effects. The card is forced
 	/// face up and disabled.
 	/// </summary>
-	public void PopulateDisolve(Card c, bool showEmptyTime = true, bool ignoreSmall = false){
+	public void PopulateDissolve(Card c, bool showEmptyTime = true, bool ignoreSmall = false){
 		cachedCard = c;
 		if (updatedRoot != null) {
 			updatedRoot.SetActive (false);
@@ -280,9 +280,9 @@ public class UICardSlot : MonoBehaviour, IPointerDownHandler {
 				frame.color = familyColor;
 				
 				Image bigSprite = uberBig_Icon [i];
-				Sprite cosntSprite = c.UberAccessor.GetSpriteUber (i);
-				uberSmall_Icon [i].sprite = cosntSprite;
-				bigSprite.sprite = cosntSprite;
+				Sprite uberSprite = c.UberAccessor.GetSpriteUber (i);
+				uberSmall_Icon [i].sprite = uberSprite;
+				bigSprite.sprite = uberSprite;
 			}
 			
 			standardCanvasBig.alpha = 0f;
@@ -451,12 +451,12 @@ public class UICardSlot : MonoBehaviour, IPointerDownHandler {
 		//Return to small size
 		numberOfCardsBack.color = cachedData.timeRemaining > 0f ? colorPositive : colorEmpty;
 		numberOfCanvas.alphaTo (0.5f, 1f);
-		StartCoroutine (RechardCard_Now ());
+		StartCoroutine (RechargeCard_Now ());
 	}
 	/// <summary>
 	/// Waits 0.5 s so the new time can be seen before the card shrinks back to small size.
 	/// </summary>
-	private IEnumerator RechardCard_Now () {
+	private IEnumerator RechargeCard_Now () {
 		float speed = 0.5f;
 		yield return new WaitForSeconds (0.5f);
 

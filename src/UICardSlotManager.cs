@@ -20,7 +20,7 @@ public class UICardSlotManager : MonoBehaviour
 	public Vector2 hiddenPosition = new Vector2(0f, -400f);
 
 	/// <summary>
-	/// True from Disolve until the depleted cards have left the loadout.
+	/// True from Dissolve until the depleted cards have left the loadout.
 	/// </summary>
 	public bool isDiscarding;
 
@@ -120,7 +120,7 @@ public class UICardSlotManager : MonoBehaviour
 		Move(offScreen, false);
 	}
 
-	public void SetCanvasInteration(bool state)
+	public void SetCanvasInteraction(bool state)
 	{
 		canvas.interactable = state;
 		canvas.blocksRaycasts = state;
@@ -129,13 +129,13 @@ public class UICardSlotManager : MonoBehaviour
 	/// <summary>
 	/// Shows each loadout card with no time left dissolving, then empties its slot and saves.
 	/// </summary>
-	public void Disolve()
+	public void Dissolve()
 	{
 		isDiscarding = true;
-		StartCoroutine(Disolve_Now());
+		StartCoroutine(Dissolve_Now());
 	}
 
-	IEnumerator Disolve_Now()
+	IEnumerator Dissolve_Now()
 	{
 		SaveData save = GM.inst.currentSaveData;
 		bool wasShown = canvas.alpha > 0f;
@@ -149,7 +149,7 @@ public class UICardSlotManager : MonoBehaviour
 			{
 				continue;
 			}
-			slots[i].PopulateDisolve(save.GetLoadoutCard(i));
+			slots[i].PopulateDissolve(save.GetLoadoutCard(i));
 			SM.inst.PlaySFX(SFXType.UI_CARD_DEPLETED_DISSOLVE);
 			yield return new WaitForSeconds(0.5f);
 			slots[i].SetMainCanvas(false, 0.5f);
